@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty type with no fields, only a default constructor.
+/// </summary>
+public class MessageHeader
+{
+    public MessageHeader()
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Subclasses must implement InitialCleanConfig; only subclasses can call the protected
+/// constructor.
+/// </summary>
+public abstract class SceneConfig
+{
+	public abstract void InitialCleanConfig ();
+
+	protected SceneConfig ()
+	{
+	}
+}
