@@ -24,6 +24,8 @@ namespace UnityEngine
 			{ ".csv", LoadText },
 			{ ".bytes", LoadText },
 			{ ".wav", (path, bytes, type) => AudioClip.FromWav(bytes, Path.GetFileName(path)) },
+			{ ".png", (path, bytes, type) => Texture2D.FromImage(bytes, Path.GetFileName(path)) },
+			{ ".jpg", (path, bytes, type) => Texture2D.FromImage(bytes, Path.GetFileName(path)) },
 		};
 
 		public static string RootPath { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
