@@ -15,7 +15,7 @@ public class AvatarCheering : MonoBehaviour
 			go.AddComponent<AvatarCheering>();
 			
 			string[] audioNames = null;
-			if(MainApp.ApplicationLanguage == SystemLanguage.Afrikaans)
+			if(MainApp.ApplicationLanguage == LANGUAGE.English)
 			{
 				audioNames = new string[]{"LR107_Line034_Auriana", "LR205_Line152_Auriana", "LR204_Line042_Auriana", "LR104_Line004_Iris", "LR00_Iris_SP101_Line168_Iris_Waoh"};
 			}

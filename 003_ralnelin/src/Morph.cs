@@ -1,5 +1,4 @@
 using UnityEngine;
-using KaraokeGame;
 
 public class Morph
 {

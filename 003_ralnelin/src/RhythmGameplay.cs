@@ -198,12 +198,12 @@ public class RhythmGameplay : SceneState
 		// Keeps the screen awake, because the player may go several seconds without touching it.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		pauseButton.IsEnabled = false;
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_TAP, GetObjectByType(RhythmNote.NoteType.TAP), 10, timelineRoot);
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_DOUBLETAB, GetObjectByType(RhythmNote.NoteType.DOUBLE_TAB), 5, timelineRoot);
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_HOLDSTART, GetObjectByType(RhythmNote.NoteType.HOLD_START), 3, timelineRoot);
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_HOLDEND, GetObjectByType(RhythmNote.NoteType.HOLD_END), 3, timelineRoot);
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_SWIPEUP, GetObjectByType(RhythmNote.NoteType.SWIPE_UP), 4, timelineRoot);
-		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_SWIPEDOWN, GetObjectByType(RhythmNote.NoteType.SWIPE_DOWN), 4, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_TAP, GetObjectByType(RhythmNote.NoteType.Tap), 10, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_DOUBLETAB, GetObjectByType(RhythmNote.NoteType.TwoFingerTap), 5, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_HOLDSTART, GetObjectByType(RhythmNote.NoteType.HoldStart), 3, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_HOLDEND, GetObjectByType(RhythmNote.NoteType.HoldEnd), 3, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_SWIPEUP, GetObjectByType(RhythmNote.NoteType.SwipeUp), 4, timelineRoot);
+		RhythmPool.Instance.CreatePool<UISprite>(POOLNAME_NOTE_SWIPEDOWN, GetObjectByType(RhythmNote.NoteType.SwipDown), 4, timelineRoot);
 		RhythmPool.Instance.CreatePool<ResultText>(POOLNAME_RESULTTEXT, prefabResource_ResultText, 5, timelineRoot);
 		RhythmPool.Instance.CreatePool<ChainText>(POOLNAME_CHAINTEXT, prefabResource_ChainText, 5, timelineRoot);
 		// One slot per note in the song, parallel to Notes. A slot stays null until its note
@@ -426,7 +426,7 @@ public class RhythmGameplay : SceneState
 		int result = 0;
 		switch(noteType)
 		{
-		case RhythmNote.NoteType.TAP:
+		case RhythmNote.NoteType.Tap:
 			if(inputType == RhythmInputReconizer.RhythmInputType.Tap)
 			{
 				result = 1;
@@ -444,7 +444,7 @@ public class RhythmGameplay : SceneState
 				result = -1;
 			}
 			break;
-		case RhythmNote.NoteType.DOUBLE_TAB:
+		case RhythmNote.NoteType.TwoFingerTap:
 			if(inputType == RhythmInputReconizer.RhythmInputType.TwoFingerTap)
 			{
 				result = 1;
@@ -462,7 +462,7 @@ public class RhythmGameplay : SceneState
 				result = -1;
 			}
 			break;
-		case RhythmNote.NoteType.SWIPE_UP:
+		case RhythmNote.NoteType.SwipeUp:
 			if(inputType == RhythmInputReconizer.RhythmInputType.SwipeUp)
 			{
 				result = 1;
@@ -480,7 +480,7 @@ public class RhythmGameplay : SceneState
 				result = -1;
 			}
 			break;
-		case RhythmNote.NoteType.SWIPE_DOWN:
+		case RhythmNote.NoteType.SwipDown:
 			if(inputType == RhythmInputReconizer.RhythmInputType.SwipeDown)
 			{
 				result = 1;
@@ -498,7 +498,7 @@ public class RhythmGameplay : SceneState
 				result = -1;
 			}
 			break;
-		case RhythmNote.NoteType.HOLD_START:
+		case RhythmNote.NoteType.HoldStart:
 			// A plain tap is accepted as starting a hold.
 			if(inputType == RhythmInputReconizer.RhythmInputType.HoldStart)
 			{
@@ -517,7 +517,7 @@ public class RhythmGameplay : SceneState
 				result = -1;
 			}
 			break;
-		case RhythmNote.NoteType.HOLD_END:
+		case RhythmNote.NoteType.HoldEnd:
 			// A hold end accepts only a finger lift. Any other input fails it.
 			if(inputType == RhythmInputReconizer.RhythmInputType.HoldEnd)
 			{
@@ -587,7 +587,7 @@ public class RhythmGameplay : SceneState
 		int holdIndex = -1;
 		for (int i = 0; i < songPlayer.Song.Notes.Count; i++) 
 		{		
-			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HOLD_END)
+			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HoldEnd)
 			{
 				holdIndex++;
 				// The bar is created far off-screen. UpdateHoldInBetween_Position moves it onto
@@ -610,22 +610,22 @@ public class RhythmGameplay : SceneState
 		UISprite clone = null;
 		switch(noteType)
 		{
-		case RhythmNote.NoteType.TAP:
+		case RhythmNote.NoteType.Tap:
 			clone = spriteResource_Tap;
 			break;
-		case RhythmNote.NoteType.DOUBLE_TAB:
+		case RhythmNote.NoteType.TwoFingerTap:
 			clone = spriteResource_TapTwo;
 			break;
-		case RhythmNote.NoteType.SWIPE_UP:
+		case RhythmNote.NoteType.SwipeUp:
 			clone = spriteResource_SwipeUp;
 			break;
-		case RhythmNote.NoteType.SWIPE_DOWN:
+		case RhythmNote.NoteType.SwipDown:
 			clone = spriteResource_SwipeDown;
 			break;
-		case RhythmNote.NoteType.HOLD_START:
+		case RhythmNote.NoteType.HoldStart:
 			clone = spriteResource_HoldStart;
 			break;
-		case RhythmNote.NoteType.HOLD_END:
+		case RhythmNote.NoteType.HoldEnd:
 			clone = spriteResource_HoldEnd;
 			break;
 		}
@@ -645,22 +645,22 @@ public class RhythmGameplay : SceneState
 		string poolName = string.Empty;
 		switch(noteType)
 		{
-		case RhythmNote.NoteType.TAP:
+		case RhythmNote.NoteType.Tap:
 			poolName = POOLNAME_NOTE_TAP;
 			break;
-		case RhythmNote.NoteType.DOUBLE_TAB:
+		case RhythmNote.NoteType.TwoFingerTap:
 			poolName = POOLNAME_NOTE_DOUBLETAB;
 			break;
-		case RhythmNote.NoteType.HOLD_START:
+		case RhythmNote.NoteType.HoldStart:
 			poolName = POOLNAME_NOTE_HOLDSTART;
 			break;
-		case RhythmNote.NoteType.HOLD_END:
+		case RhythmNote.NoteType.HoldEnd:
 			poolName = POOLNAME_NOTE_HOLDEND;
 			break;
-		case RhythmNote.NoteType.SWIPE_UP:
+		case RhythmNote.NoteType.SwipeUp:
 			poolName = POOLNAME_NOTE_SWIPEUP;
 			break;
-		case RhythmNote.NoteType.SWIPE_DOWN:
+		case RhythmNote.NoteType.SwipDown:
 			poolName = POOLNAME_NOTE_SWIPEDOWN;
 			break;
 		}
@@ -686,7 +686,7 @@ public class RhythmGameplay : SceneState
 				if(noteObjects[i] == null && i >= currentFocusNoteIndex)
 				{
 					noteObjects[i] = SpawnPoolByType(songPlayer.Song.Notes[i].Type);
-					if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HOLD_START)
+					if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HoldStart)
 					{
 						// The hold end is spawned together with its start, so the whole hold shows
 						// even while the end is still more than 5 s away.
@@ -702,7 +702,7 @@ public class RhythmGameplay : SceneState
 					noteObjects[i].cachedTransform.localPosition = new Vector3(objectPosX, 0, 0);
 				}
 			}
-			else if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HOLD_END &&
+			else if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HoldEnd &&
 			        ((songPlayer.Song.Notes[i].Time - songPlayer.GetCurrentTime()) > -1f))
 			{
 				if(noteObjects[i] != null)
@@ -739,7 +739,7 @@ public class RhythmGameplay : SceneState
 		currentHoldIndex = -1;
 		for (int i = 0; i < songPlayer.Song.Notes.Count; i++) 
 		{
-			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HOLD_START)
+			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HoldStart)
 			{
 				currentHoldIndex++;
 			}
@@ -754,7 +754,7 @@ public class RhythmGameplay : SceneState
 		int holdIndex = -1;
 		for (int i = 0; i < songPlayer.Song.Notes.Count; i++) 
 		{
-			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HOLD_END)
+			if(songPlayer.Song.Notes[i].Type == RhythmNote.NoteType.HoldEnd)
 			{
 				holdIndex++;
 				if(noteObjects[i] != null)
@@ -770,7 +770,7 @@ public class RhythmGameplay : SceneState
 		{
 			return;
 		}
-		if(songPlayer.Song.Notes[currentFocusNoteIndex].Type == RhythmNote.NoteType.HOLD_END)
+		if(songPlayer.Song.Notes[currentFocusNoteIndex].Type == RhythmNote.NoteType.HoldEnd)
 		{
 			if(inputReconizer.IsHold == true)
 			{
@@ -793,7 +793,7 @@ public class RhythmGameplay : SceneState
 		{
 			return;
 		}
-		if(songPlayer.Song.Notes[currentFocusNoteIndex].Type == RhythmNote.NoteType.HOLD_END)
+		if(songPlayer.Song.Notes[currentFocusNoteIndex].Type == RhythmNote.NoteType.HoldEnd)
 		{
 			// Lifting the finger in the middle of a hold fails the hold end straight away.
 			if(inputReconizer.IsHold == false)
@@ -829,7 +829,7 @@ public class RhythmGameplay : SceneState
 			return;
 		}
 		noteObjects[noteIndex].color = new Color32(81, 81, 81, 255);
-		if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HOLD_START)
+		if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HoldStart)
 		{
 			noteObjects[noteIndex+1].color = new Color32(81, 81, 81, 255);
 			// A missed hold start also fails its paired end. Focus therefore advances by two in
@@ -841,7 +841,7 @@ public class RhythmGameplay : SceneState
 			holdObjects[currentHoldIndex].color = new Color32(81, 81, 81, 255);
 			currentFocusNoteIndex++;
 		}
-		else if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HOLD_END)
+		else if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HoldEnd)
 		{
 			holdObjects[currentHoldIndex].color = new Color32(81, 81, 81, 255);
 			StopHoldLoopEffect();
@@ -854,12 +854,12 @@ public class RhythmGameplay : SceneState
 	{
 		RhythmPool.Instance.DespawnPool(noteObjects[noteIndex]);
 		noteObjects[noteIndex] = null;
-		if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HOLD_END)
+		if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HoldEnd)
 		{
 			holdObjects[currentHoldIndex].gameObject.SetActive(false);
 			StopHoldLoopEffect();
 		}
-		else if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HOLD_START)
+		else if(songPlayer.Song.Notes[noteIndex].Type == RhythmNote.NoteType.HoldStart)
 		{
 			StartHoldLoopEffect();
 		}

@@ -1,5 +1,3 @@
-using ralnelin.game;
-using RhythmGame;
 using UnityEngine;
 using System.Collections.Generic;
 using ralnelin;

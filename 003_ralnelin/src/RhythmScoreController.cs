@@ -1,6 +1,5 @@
 using UnityEngine;
 using ralnelin.ui;
-using RhythmGame;
 
 public class RhythmScoreController : MonoBehaviour {
 	public RhythmGameplay gameplay;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RhythmGame;
 
 public class RhythmScoreResult : IgnoreTimeScale {
 	public RhythmGameplay gameplay;

@@ -57,11 +57,11 @@ public class RhythmTutorial : SceneState {
         // Every note type the song can contain needs an entry here; the lookup in
         // UpdateNextCheckTutorial throws on a missing key.
         noteTutorialPlayed.Add(RhythmNote.NoteType.Tap, false);
-        noteTutorialPlayed.Add(RhythmNote.NoteType.DoubleTap, false);
+        noteTutorialPlayed.Add(RhythmNote.NoteType.TwoFingerTap, false);
         noteTutorialPlayed.Add(RhythmNote.NoteType.SwipeUp, false);
-        noteTutorialPlayed.Add(RhythmNote.NoteType.SwipeDown, false);
-        noteTutorialPlayed.Add(RhythmNote.NoteType.Hold, false);
-        noteTutorialPlayed.Add(RhythmNote.NoteType.Release, false);
+        noteTutorialPlayed.Add(RhythmNote.NoteType.SwipDown, false);
+        noteTutorialPlayed.Add(RhythmNote.NoteType.HoldStart, false);
+        noteTutorialPlayed.Add(RhythmNote.NoteType.HoldEnd, false);
 
         DisableAllTutorialFingerUI();
 
@@ -116,7 +116,7 @@ public class RhythmTutorial : SceneState {
 
         // After the Hold tutorial, fail checks stay ignored so the following release note is not
         // failed.
-        if (currentTutorialNoteType != RhythmNote.NoteType.Hold)
+        if (currentTutorialNoteType != RhythmNote.NoteType.HoldStart)
             gameplay.DisableIgnoreFailCheck();
 
         button_pause.isEnabled = true;
@@ -177,14 +177,14 @@ public class RhythmTutorial : SceneState {
         {
             ToggleTutorialProcess(noteType);
         }
-        else if(noteType == RhythmNote.NoteType.Release)
+        else if(noteType == RhythmNote.NoteType.HoldEnd)
         {
             // If the finger is lifted before a pending release note, the Hold hint is shown. This
             // marks Hold as played, not Release.
             if(Input.GetMouseButton(0) == false)
             {
                 if(state == STATE.None)
-                    ToggleTutorialProcess(RhythmNote.NoteType.Hold);
+                    ToggleTutorialProcess(RhythmNote.NoteType.HoldStart);
             }
             else
             {
@@ -231,19 +231,19 @@ public class RhythmTutorial : SceneState {
             case RhythmNote.NoteType.Tap:
                 lwfFingerTap.gameObject.SetActive(true);
                 break;
-            case RhythmNote.NoteType.DoubleTap:
+            case RhythmNote.NoteType.TwoFingerTap:
                 lwfFingerDoubleTap.gameObject.SetActive(true);
                 break;
             case RhythmNote.NoteType.SwipeUp:
                 lwfFingerSwipeUp.gameObject.SetActive(true);
                 break;
-            case RhythmNote.NoteType.SwipeDown:
+            case RhythmNote.NoteType.SwipDown:
                 lwfFingerSwipeDown.gameObject.SetActive(true);
                 break;
-            case RhythmNote.NoteType.Hold:
+            case RhythmNote.NoteType.HoldStart:
                 lwfFingerHoldRelease.gameObject.SetActive(true);
                 break;
-            case RhythmNote.NoteType.Release:
+            case RhythmNote.NoteType.HoldEnd:
                 lwfFingerRelease.gameObject.SetActive(true);
                 break;
         }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using filters = ralnelin.filters;
 using data = ralnelin.data;
 using ui = ralnelin.ui;
 

@@ -63,7 +63,7 @@ namespace ralnelin
 				// up. A null result keeps pitchEndTime, so the lookup repeats every frame.
 				if (this.musicSource.time > this.pitchEndTime)
 				{
-					if (this.currentPitchData != null && this.currentPitchData.pitchType == PitchData.PitchType.Singing)
+					if (this.currentPitchData != null && this.currentPitchData.pitchType == PitchData.PitchType.Note)
 					{
 						this.musicPitchLabel.text = string.Empty;
 						this.playerPitchLabel.text = string.Empty;
@@ -98,7 +98,7 @@ namespace ralnelin
 		
 		private void CheckMicrophonePitchWithSongPitch()
 		{
-			if (this.currentPitchData.pitchType == PitchData.PitchType.Singing)
+			if (this.currentPitchData.pitchType == PitchData.PitchType.Note)
 			{
 				float decibel = PitchHelper.CalculateDecibel(this.microphoneSource);
 				

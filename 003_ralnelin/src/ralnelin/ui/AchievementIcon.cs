@@ -1,7 +1,6 @@
 using UnityEngine;
 using ralnelin.data;
 using ralnelin.template;
-using safe.managers;
 using ralnelin.Common.NGUI;
 
 namespace ralnelin.ui

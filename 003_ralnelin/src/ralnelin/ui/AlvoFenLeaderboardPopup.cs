@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using safe.managers;
 using ralnelin.data;
 
 namespace ralnelin.ui

@@ -1,5 +1,4 @@
 using UnityEngine;
-using safe.managers;
 using ralnelin.data;
 
 namespace ralnelin.ui

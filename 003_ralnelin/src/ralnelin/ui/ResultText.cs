@@ -68,16 +68,16 @@ namespace ralnelin.ui
 			switch (result)
 			{
 			case ScoreResult.Perfect:
-				tmpResu = (MainApp.ApplicationLanguage == MainApp.Languages.English) ? "Perfect" : "Parfait";
+				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Perfect" : "Parfait";
 				break;
 			case ScoreResult.Great:
-				tmpResu = (MainApp.ApplicationLanguage == MainApp.Languages.English) ? "Great" : "Super";
+				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Great" : "Super";
 				break;
 			case ScoreResult.Good:
-				tmpResu = (MainApp.ApplicationLanguage == MainApp.Languages.English) ? "Good" : "Bien";
+				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Good" : "Bien";
 				break;
 			case ScoreResult.Missing:
-				tmpResu = (MainApp.ApplicationLanguage == MainApp.Languages.English) ? "Missed" : "Manqué";
+				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Missed" : "Manqué";
 				break;
 			}
 			return tmpResu;

@@ -1,4 +1,3 @@
-using League1.ui;
 using UnityEngine;
 using ralnelin.util;
 

@@ -138,7 +138,7 @@ namespace ralnelin.ui
 				PlayerPrefs.Save();
 				AchievementManager.Instance.CheckAccomplishAchievements();
 				
-				RoomObjectsCheering.Spawn();
+				AvatarCheering.Spawn();
 				
 				if(playSfx)
 				{
