@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace safe.managers { }
-
 public class AlvoFenHub
 {
 	static AlvoFenHub instance;
