@@ -27,6 +27,22 @@ namespace Ralnelin.Tests
 			}
 		}
 
+		/// <summary>An inactive root to lay a scene out under: set the fields, then activate it.</summary>
+		protected static GameObject SceneRoot(string name = "Scene")
+		{
+			GameObject root = new GameObject(name);
+			root.SetActive(false);
+			return root;
+		}
+
+		/// <summary>A new child object of parent holding a T.</summary>
+		protected static T Child<T>(GameObject parent, string name = null) where T : Component
+		{
+			GameObject go = new GameObject(name ?? typeof(T).Name);
+			go.transform.parent = parent.transform;
+			return go.AddComponent<T>();
+		}
+
 		public void Dispose()
 		{
 			Host.Reset();
