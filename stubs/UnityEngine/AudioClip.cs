@@ -48,6 +48,17 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>The channel's sample at a fractional position (per channel), linearly interpolated; 0 past the end.</summary>
+		internal float Sample(double position, int channel)
+		{
+			int i = (int)position;
+			if (position < 0 || i >= samples) return 0f;
+			channel = Math.Min(channel, channelCount - 1);
+			float a = data[i * channelCount + channel];
+			float b = i + 1 < samples ? data[(i + 1) * channelCount + channel] : 0f;
+			return a + (b - a) * (float)(position - i);
+		}
+
 		internal static AudioClip FromWav(byte[] bytes, string name)
 		{
 			using (BinaryReader reader = new BinaryReader(new MemoryStream(bytes)))

@@ -187,6 +187,7 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
+				if (c is AudioSource) ((AudioSource)c).Refresh(active);
 				if (b == null) continue;
 				if (active && !b.awoken && !b.destroyed)
 				{
