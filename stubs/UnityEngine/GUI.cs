@@ -18,6 +18,9 @@ namespace UnityEngine
 	{
 		public static int depth { get; set; }
 		public static bool enabled { get; set; } = true;
+		public static Color color { get; set; } = Color.white;
+
+		public static void DrawTexture(Rect position, Texture image) { }
 
 		public static bool Button(Rect position, string text) { return false; }
 		public static string TextField(Rect position, string text) { return text; }
