@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine: AudioSource. A playing source moves through its clip by each frame's
-// unscaled time × pitch (audio does not follow Time.timeScale, as in Unity). The mixer runs at
-// 48 kHz: GetOutputData gives the latest output samples (the clip resampled, × volume) and
-// GetSpectrumData their magnitude spectrum through FftSharp.
+// unscaled time × pitch (audio does not follow Time.timeScale, as in Unity); a paused one is not
+// playing. The mixer runs at 48 kHz: GetOutputData gives the latest output samples (the clip
+// resampled, × volume) and GetSpectrumData their magnitude spectrum through FftSharp.
 using System;
 using System.Numerics;
 
@@ -57,7 +57,7 @@ namespace UnityEngine
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public bool isPlaying { get { return playing; } }
+		public bool isPlaying { get { return playing && !paused; } }
 
 		/// <summary>The play position in seconds.</summary>
 		public float time
