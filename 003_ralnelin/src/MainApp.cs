@@ -159,6 +159,8 @@ public class MainApp : MonoBehaviour
 		
 		EventManager.AddListener("ON_BEGINSCENE", OnBeginScene);
 		EventManager.AddListener("ON_ENDEDSCENE", OnEndScene);
+		// The first scene is not reached through the loader, so its begin is broadcast here.
+		SceneLoadingManager.Instance.FinishedSceneLoadingSetup();
 		
 		LLRSceneLoadingUI LLRUI = new LLRSceneLoadingUI("LoadingScreenCam");
 		SceneLoadingManager.Instance.SetUILoading(LLRUI);

@@ -129,6 +129,7 @@ namespace Ralnelin.Tests
 			Assert.Equal("inapp.unlock_full", ((PurchaseWithMarket)RalnelinGameAssets.UNLOCK_FULL.PurchaseType).MarketItem.ProductId);
 			Assert.Same(PlayGamesPlatform.Instance, Social.Active);
 			Assert.True(Social.localUser.authenticated);
+			Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("setPage(Autres_applis::RalneLin::Open::Splashscreen,"));
 
 			// The loading screen built at the start covers the next scene change; MainApp stops the store
 			// service for it, then restarts it and sends the page of the new scene.
