@@ -1,7 +1,27 @@
-// Stand-in of the Unity engine: the legacy immediate-mode GUI, plain: nothing is drawn and no control
-// is ever clicked or edited (buttons give false, text fields give their text back).
+// Stand-in of the Unity engine: the legacy immediate-mode GUI, plain: nothing is drawn and nothing is
+// edited (text fields give their text back); the host sees the labels of the buttons drawn in a frame
+// and can click one of them in the next frame.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
+	public static partial class Host
+	{
+		static string guiClick;
+
+		/// <summary>The labels of the GUI buttons drawn in the latest frame.</summary>
+		public static readonly List<string> GuiButtons = new List<string>();
+
+		/// <summary>The GUI button with this label is clicked in the next frame, if drawn while GUI.enabled.</summary>
+		public static void ClickGui(string label) { guiClick = label; }
+
+		internal static bool GuiButton(string label)
+		{
+			GuiButtons.Add(label);
+			return label == guiClick && GUI.enabled;
+		}
+	}
+
 	public enum TextAnchor
 	{
 		UpperLeft = 0,
@@ -22,7 +42,7 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image) { }
 
-		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text) { return Host.GuiButton(text); }
 		public static string TextField(Rect position, string text) { return text; }
 		public static string TextArea(Rect position, string text) { return text; }
 	}
@@ -33,7 +53,7 @@ namespace UnityEngine
 	{
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return Host.GuiButton(text); }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 	}

@@ -80,8 +80,10 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabledState && b.started && !b.destroyed) Messages.Call(b, "LateUpdate");
+			GuiButtons.Clear();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabledState && b.started && !b.destroyed) Messages.Call(b, "OnGUI");
+			guiClick = null;
 			RunCoroutines(true);
 
 			for (int i = timedDestroys.Count - 1; i >= 0; i--)
