@@ -73,6 +73,8 @@ namespace UnityEngine
 			Time.Advance(dt);
 			if (FrameStarted != null) FrameStarted();
 
+			// What was destroyed between frames (in a scene's Awake, or by the host) is gone before this frame's Start.
+			DestroyPending();
 			RunStarts();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabledState && b.started && !b.destroyed) Messages.Call(b, "Update");
@@ -92,13 +94,18 @@ namespace UnityEngine
 					timedDestroys.RemoveAt(i);
 				}
 			}
+			DestroyPending();
+			if (pendingLevel != null) LoadPendingLevel();
+		}
+
+		static void DestroyPending()
+		{
 			while (pendingDestroys.Count > 0)
 			{
 				Object o = pendingDestroys[0];
 				pendingDestroys.RemoveAt(0);
 				DestroyNow(o);
 			}
-			if (pendingLevel != null) LoadPendingLevel();
 		}
 
 		/// <summary>Runs frames for the given seconds of unscaled time.</summary>
