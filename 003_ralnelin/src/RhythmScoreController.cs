@@ -17,8 +17,8 @@ public class RhythmScoreController : MonoBehaviour {
 	void Start () {
 		label = gameObject.GetComponent<UILabel>();
 
-		// Only OnReturnScore is hooked up; OnChainMultiplierChange has no subscriber here.
 		gameplay.OnReturnScore += OnReturnScore;
+		gameplay.OnChainMultiplierChange += OnChainMultiplierChange;
 		label.text = (int)currentScore + "";
 
 

@@ -23,7 +23,7 @@ namespace Ralnelin.Tests
 		RhythmSongPlayer player;
 		RhythmTutorial tutorial;
 		GameObject pauseButton;
-		UILabel resultLabel;
+		UILabel resultLabel, chainLabel;
 		Material mouth;
 		SConf_ScoreScreen result;
 		readonly List<RhythmResult> grades = new List<RhythmResult>();
@@ -146,7 +146,7 @@ namespace Ralnelin.Tests
 			Child<RhythmFacialController>(root);
 			UILabel score = Child<UILabel>(root, "Score");
 			Add<RhythmScoreController>(score).gameplay = game;
-			score.GetComponent<RhythmScoreController>().chainLabel = Child<UILabel>(root);
+			chainLabel = score.GetComponent<RhythmScoreController>().chainLabel = Child<UILabel>(root);
 			resultLabel = Child<UILabel>(root, "Result");
 			Add<TweenScale>(resultLabel);
 			Add<TweenPosition>(resultLabel);
@@ -332,7 +332,9 @@ namespace Ralnelin.Tests
 			{
 				Tap(0.6f + 0.2f * k);
 				Assert.Equal(k >= 14, game.yelloGlowLine.gameObject.activeSelf);
+				if (k == 4) Assert.Equal("Chain x 1.5", chainLabel.text);
 			}
+			Assert.Equal("Chain x 5", chainLabel.text);
 			// The tap at 5.8 s is left untouched.
 			TwoFingerTap(6.2f);
 
@@ -340,6 +342,7 @@ namespace Ralnelin.Tests
 			float[] multipliers = { 1f, 1f, 1f, 1f, 1.5f, 1.5f, 1.5f, 1.5f, 1.5f, 2f, 2f, 2f, 2f, 2f, 3f, 3f, 3f, 3f, 3f, 4f, 4f, 4f, 4f, 4f, 5f, 5f };
 			Assert.Equal(multipliers.Select(m => 22f * m).Concat(new[] { 40f }), scores);
 			Assert.False(game.yelloGlowLine.gameObject.activeSelf);
+			Assert.Equal("", chainLabel.text);
 			Assert.Empty(Host.Errors);
 		}
 
