@@ -105,6 +105,10 @@ namespace UnityEngine
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";
+			// As Unity's serializer: serialized lists and arrays start empty, not null.
+			foreach (System.Reflection.FieldInfo f in Cloner.SerializedFields(type))
+				if (f.GetValue(so) == null && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+					f.SetValue(so, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
 			Messages.Call(so, "OnEnable");
 			return so;
 		}
