@@ -10,18 +10,12 @@ namespace UnityEngine
 	public enum FFTWindow
 	{
 		Rectangular = 0,
-		Triangle = 1,
-		Hamming = 2,
-		Hanning = 3,
-		Blackman = 4,
 		BlackmanHarris = 5
 	}
 
 	public enum AudioType
 	{
 		UNKNOWN = 0,
-		MPEG = 13,
-		OGGVORBIS = 14,
 		WAV = 20
 	}
 
@@ -137,16 +131,9 @@ namespace UnityEngine
 
 		static FftSharp.IWindow Window(FFTWindow window)
 		{
-			switch (window)
-			{
-				case FFTWindow.Triangle: return new FftSharp.Windows.Bartlett();
-				case FFTWindow.Hamming: return new FftSharp.Windows.Hamming();
-				case FFTWindow.Hanning: return new FftSharp.Windows.Hanning();
-				case FFTWindow.Blackman: return new FftSharp.Windows.Blackman();
-				// The generalised cosine window with Blackman-Harris coefficients.
-				case FFTWindow.BlackmanHarris: return new FftSharp.Windows.FlatTop(0.35875, 0.48829, 0.14128, 0.01168, 0);
-				default: return new FftSharp.Windows.Rectangular();
-			}
+			// Blackman-Harris is the generalised cosine window with its four coefficients.
+			if (window == FFTWindow.BlackmanHarris) return new FftSharp.Windows.FlatTop(0.35875, 0.48829, 0.14128, 0.01168, 0);
+			return new FftSharp.Windows.Rectangular();
 		}
 	}
 }

@@ -140,8 +140,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		public bool CompareTag(string tagName) { return tag == tagName; }
-
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Host.LiveObjects())
@@ -206,8 +204,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-
-		public bool CompareTag(string tagName) { return owner.tag == tagName; }
 	}
 
 	public class Behaviour : Component

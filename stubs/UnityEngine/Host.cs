@@ -38,7 +38,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float due;
-			public float repeat;
 		}
 
 		/// <summary>Empties the world and starts again at time zero, with its own persistent-data folder when given.</summary>
@@ -253,19 +252,9 @@ namespace UnityEngine
 				if (!co.owner.destroyed && co.ReadyToResume(endOfFrame)) co.Resume();
 		}
 
-		internal static void ScheduleInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void ScheduleInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => e.owner == (object)owner && e.method == method);
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -274,8 +263,7 @@ namespace UnityEngine
 			{
 				if (Time.time < e.due) continue;
 				if (e.owner.destroyed) { invokes.Remove(e); continue; }
-				if (e.repeat > 0f) e.due += e.repeat;
-				else invokes.Remove(e);
+				invokes.Remove(e);
 				if (!Messages.Send(e.owner, e.method, null))
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 			}
@@ -323,7 +311,6 @@ namespace UnityEngine
 				}
 				if (b.awoken) Messages.Call(b, "OnDestroy");
 				foreach (Coroutine co in b.coroutines.ToArray()) co.Stop();
-				CancelInvoke(b, null);
 			}
 			c.destroyed = true;
 		}

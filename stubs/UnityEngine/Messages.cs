@@ -30,8 +30,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(object target, string methodName) { return Find(target.GetType(), methodName) != null; }
-
 		/// <summary>Calls the message if the target declares it; exceptions are logged as Unity does.</summary>
 		internal static object Call(object target, string methodName, object value = null)
 		{

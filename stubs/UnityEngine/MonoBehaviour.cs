@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool enabledState;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Host.StartCoroutine(this, routine, null);
@@ -58,21 +56,9 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Host.ScheduleInvoke(this, methodName, time, -1f);
+			Host.ScheduleInvoke(this, methodName, time);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.ScheduleInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke() { Host.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -90,8 +76,6 @@ namespace UnityEngine
 		internal bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	/// <summary>Something a coroutine can wait on until it reports done (WWW, for one).</summary>

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		public static float timeScale
 		{
@@ -72,33 +71,20 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11
 	}
 
 	public enum ThreadPriority
 	{
-		Low = 0,
 		BelowNormal = 1,
-		Normal = 2,
-		High = 4
+		Normal = 2
 	}
 
 	public enum UserAuthorization
 	{
 		WebCam = 1,
 		Microphone = 2
-	}
-
-	public enum SystemLanguage
-	{
-		Afrikaans = 0,
-		English = 10,
-		French = 14
 	}
 
 	public static class Application
@@ -108,11 +94,9 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		/// <summary>The folder named by RALNELIN_DATA, else a "ralnelin" folder under the user's local data folder.</summary>
 		public static string persistentDataPath
@@ -153,8 +137,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
-
-		public static void Quit() { Host.Quit(); }
 
 		internal static void SetLoadedLevel(string name, int index)
 		{
@@ -265,14 +247,12 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; }
 		public static int height { get; private set; }
-		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
 
 		public static void SetResolution(int w, int h, bool full)
 		{
 			width = w;
 			height = h;
-			fullScreen = full;
 		}
 
 		internal static void ResetState()

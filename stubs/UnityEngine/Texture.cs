@@ -9,15 +9,11 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
 	public enum FilterMode
 	{
-		Point = 0,
 		Bilinear = 1,
 		Trilinear = 2
 	}
@@ -36,15 +32,12 @@ namespace UnityEngine
 	{
 		internal Color[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			Resize(width, height);
-			this.format = format;
 		}
-
-		public TextureFormat format { get; private set; }
 
 		internal void Resize(int w, int h)
 		{
