@@ -96,6 +96,7 @@ namespace Ralnelin.Tests
 			allFilter = Button(root, "All", store.gameObject, "OnAllPurchaseButtonPress");
 			Button(root, "Decorations", store.gameObject, "OnDecorationButtonPress");
 			clothFilter = Button(root, "Clothes", store.gameObject, "OnClothButtonPress");
+			Obj(root, "Back").AddComponent<UIButtonLoadScene>().sceneToLoad = "Main menu";
 
 			coinPopup = Child<PurchaseConfirmPopup>(root, "CoinPopup");
 			GameObject p = coinPopup.gameObject;
@@ -215,6 +216,10 @@ namespace Ralnelin.Tests
 			UICamera.Click(Tile("Guitar").gameObject);
 			Host.Step();
 			Assert.False(modalSheet.activeSelf);
+
+			Host.Scenes["Main menu"] = () => { };
+			UICamera.Click(GameObject.Find("Back"));
+			Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Main menu", 5f));
 			Assert.Empty(Host.Errors);
 		}
 

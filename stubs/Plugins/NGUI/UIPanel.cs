@@ -45,7 +45,17 @@ public class UIDraggablePanel : IgnoreTimeScale
 	public bool disableDragIfFits;
 	public Vector2 relativePositionOnReset = Vector2.zero;
 
-	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+	UIPanel mPanel;
+
+	/// <summary>The panel found on first use, kept so that it can still be reached while the scene unloads.</summary>
+	public UIPanel panel
+	{
+		get
+		{
+			if (ReferenceEquals(mPanel, null)) mPanel = GetComponent<UIPanel>();
+			return mPanel;
+		}
+	}
 
 	/// <summary>The panel's widgets, in the panel's space.</summary>
 	public Bounds bounds { get { return NGUITools.WidgetBounds(transform); } }
