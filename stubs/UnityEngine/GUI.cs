@@ -1,16 +1,19 @@
-// Stand-in of the Unity engine: the legacy immediate-mode GUI, plain: nothing is drawn and nothing is
-// edited (text fields give their text back); the host sees the labels of the buttons drawn in a frame
-// and can click one of them in the next frame.
+// Stand-in of the Unity engine: the legacy immediate-mode GUI, plain: nothing is drawn; the host sees
+// the labels of the buttons and the texts of the text areas drawn in a frame, can click one of the
+// buttons in the next frame and can type the text that the next text field gives back.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static partial class Host
 	{
-		static string guiClick;
+		static string guiClick, guiTyped;
 
 		/// <summary>The labels of the GUI buttons drawn in the latest frame.</summary>
 		public static readonly List<string> GuiButtons = new List<string>();
+
+		/// <summary>The texts of the GUI text areas drawn in the latest frame.</summary>
+		public static readonly List<string> GuiTexts = new List<string>();
 
 		/// <summary>The GUI button with this label is clicked in the next frame, if drawn while GUI.enabled.</summary>
 		public static void ClickGui(string label) { guiClick = label; }
@@ -19,6 +22,17 @@ namespace UnityEngine
 		{
 			GuiButtons.Add(label);
 			return label == guiClick && GUI.enabled;
+		}
+
+		/// <summary>The next GUI text field gives back this text in place of its own.</summary>
+		public static void TypeGui(string text) { guiTyped = text; }
+
+		internal static string GuiTextField(string text)
+		{
+			if (guiTyped == null) return text;
+			text = guiTyped;
+			guiTyped = null;
+			return text;
 		}
 	}
 
@@ -43,8 +57,13 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 
 		public static bool Button(Rect position, string text) { return Host.GuiButton(text); }
-		public static string TextField(Rect position, string text) { return text; }
-		public static string TextArea(Rect position, string text) { return text; }
+		public static string TextField(Rect position, string text) { return Host.GuiTextField(text); }
+
+		public static string TextArea(Rect position, string text)
+		{
+			Host.GuiTexts.Add(text);
+			return text;
+		}
 	}
 
 	public sealed class GUILayoutOption { }

@@ -82,6 +82,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabledState && b.started && !b.destroyed) Messages.Call(b, "LateUpdate");
 			GuiButtons.Clear();
+			GuiTexts.Clear();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabledState && b.started && !b.destroyed) Messages.Call(b, "OnGUI");
 			guiClick = null;

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: WWW for local files ("file://" URLs and plain paths). The file is
-// read at once, so the request is done as soon as it is made; a missing file sets error.
+// read at once (progress 1), but the request is in flight until the next frame; a missing file sets
+// error and is done at once.
 using System;
 using System.IO;
 using System.Text;
@@ -10,6 +11,7 @@ namespace UnityEngine
 	{
 		readonly byte[] data = new byte[0];
 		readonly string errorText;
+		readonly int doneFrame = Time.frameCount + 1;
 
 		public WWW(string url)
 		{
@@ -22,6 +24,7 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				errorText = "Couldn't open file " + path + ": " + e.Message;
+				doneFrame = Time.frameCount;
 			}
 		}
 
@@ -29,10 +32,10 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public string error { get { return errorText; } }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
+		public bool isDone { get { return Time.frameCount >= doneFrame; } }
+		public float progress { get { return errorText == null ? 1f : 0f; } }
 
-		bool IPendingOperation.IsDone { get { return true; } }
+		bool IPendingOperation.IsDone { get { return isDone; } }
 
 		/// <summary>Decodes the PCM WAV file that was read.</summary>
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)

@@ -119,8 +119,14 @@ namespace Ralnelin.Tests
 			Assert.True(records.audio.isPlaying);
 			Assert.Equal(first.Substring(3), records.audio.clip.name + ".wav");
 
+			Host.TypeGui("MorningSong");
 			Host.ClickGui("Test");
 			Host.Step();
+			Assert.Contains("Found: MorningSong.mp4", Host.GuiTexts[0]);
+			Host.TypeGui("NoSuchSong");
+			Host.ClickGui("Test");
+			Host.Step();
+			Assert.StartsWith("Message 2: +++ Finish Test +++\nMessage 1: +++ Finish Test +++\nMessage 0: Found", Host.GuiTexts[0]);
 			Host.ClickGui("Delete all performance records.");
 			Host.Run(0.1f);
 			Assert.Empty(Directory.GetFiles(DataPath, "*.wav"));
