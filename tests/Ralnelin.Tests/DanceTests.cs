@@ -24,7 +24,7 @@ namespace Ralnelin.Tests
 		RhythmTutorial tutorial;
 		GameObject pauseButton;
 		UILabel resultLabel, chainLabel;
-		Material mouth;
+		Material mouth, eyeL, eyeR;
 		SConf_ScoreScreen result;
 		readonly List<RhythmResult> grades = new List<RhythmResult>();
 		readonly Transform[] hints = new Transform[6];
@@ -140,7 +140,9 @@ namespace Ralnelin.Tests
 			}
 			game.girls = girls.ToArray();
 			mouth = new Material { name = "Lin_mouth" };
-			Child<Renderer>(girls[0]).materials = new[] { mouth };
+			eyeL = new Material { name = "Lin_Face_L" };
+			eyeR = new Material { name = "Lin_Face_R" };
+			Child<Renderer>(girls[0]).materials = new[] { mouth, eyeL, eyeR };
 
 			Child<RhythmDanceController>(root);
 			Child<RhythmFacialController>(root);
@@ -261,6 +263,7 @@ namespace Ralnelin.Tests
 			// The tap at 5.8 s is left untouched.
 			At(6.2f);
 			Assert.Equal("Lin_Mouth_Hold_Normal01", MouthFrame);
+			Assert.Equal(new[] { "Lin_Eye_L_Normal01", "Lin_Eye_R_Normal01" }, new[] { eyeL.mainTexture.name, eyeR.mainTexture.name });
 			Tap(6.6f + 0.24f); // later
 			Assert.Contains(girls, g => g.animation["Fall"].time > 0f);
 			WaitForScore();

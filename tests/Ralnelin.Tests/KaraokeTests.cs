@@ -61,12 +61,10 @@ namespace Ralnelin.Tests
 			game.moviePlayer.movieScreen.AddComponent<Renderer>();
 			CountDownController countdown = game.countdownController = Child<CountDownController>(root, "Countdown");
 			countdown.audio.playOnAwake = false;
-			countdown.audio.clip = AudioClip.Create("Countdown", 3 * 8000, 1, 8000, false, false);
+			countdown.audio.clip = Resources.Load<AudioClip>("Audio/Countdown");
 			countdown.countDownTexture = Child<UITexture>(root, "CountdownTexture");
-			CountDownTextureInfo info = new CountDownTextureInfo();
-			info.textureResourcePath = "Songs/MorningSong_Cover"; // a shipped texture as the countdown's picture
-			info.audioTimeToShowThisTexture = 1f;
-			countdown.countDownTextureInfos.Add(info);
+			for (int i = 0; i < 3; i++)
+				countdown.countDownTextureInfos.Add(new CountDownTextureInfo { textureResourcePath = "Countdown/Countdown" + (3 - i), audioTimeToShowThisTexture = i });
 			game.tutorialSoundCheering = Child<RandomAudioPlayer>(root, "Cheering");
 			game.pauseButton = Child<UIAnimatedButton>(root, "PauseButton");
 			game.pauseButton.gameObject.AddComponent<BoxCollider>();
@@ -201,7 +199,7 @@ namespace Ralnelin.Tests
 				Assert.True(File.Exists(Path.Combine(DataPath, "download.mp4")));
 				float countdownStart = Time.time;
 				Assert.True(Host.RunUntil(() => countdown.audio.time >= 1.1f));
-				Assert.NotNull(countdown.countDownTexture.mainTexture);
+				Assert.Equal("Countdown2", countdown.countDownTexture.mainTexture.name);
 				Assert.False(Microphone.IsRecording(null));
 				Assert.True(Host.RunUntil(() => Microphone.IsRecording(null), 3f));
 				Assert.Null(countdown.countDownTexture.mainTexture);
