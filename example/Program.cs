@@ -1,6 +1,8 @@
-// The start: plays the engine's part for the first scene only. The "Splash Screen" scene holds
-// MainApp and SocialHub with the shipped SocialData and SplashScreenController with the shipped
-// LocalizationData; the player loop runs until "Main menu" is loaded, and a little after.
+// The start: plays the engine's part for the first scene only. The build's language (the first
+// argument, English when none is given) is set on the shipped AppDataLocalizer, as the editor does
+// when the build is made. The "Splash Screen" scene holds MainApp and SocialHub with the shipped
+// SocialData and SplashScreenController with the shipped LocalizationData; the player loop runs
+// until "Main menu" is loaded, and a little after.
 using System;
 using UnityEngine;
 
@@ -13,9 +15,11 @@ static class Program
 		return go.AddComponent<T>();
 	}
 
-	static int Main()
+	static int Main(string[] args)
 	{
 		Host.Reset();
+		LANGUAGE language = args.Length > 0 ? (LANGUAGE)Enum.Parse(typeof(LANGUAGE), args[0]) : LANGUAGE.English;
+		Resources.Load<AppDataLocalizer>("AppDataLocalizer").CurrentLanguage = language;
 		Host.Scenes["Splash Screen"] = delegate
 		{
 			SocialData socialData = Resources.Load<SocialData>("SocialData");

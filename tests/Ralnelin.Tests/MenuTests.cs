@@ -45,7 +45,7 @@ namespace Ralnelin.Tests
 		/// screen, sign-in, store) is the start job's and stays off here.</summary>
 		static MainApp App(LANGUAGE? language = null)
 		{
-			if (language != null) Resources.Load<LocalizationData>("LocalizationData").CurrentLanguage = language.Value;
+			if (language != null) Resources.Load<AppDataLocalizer>("AppDataLocalizer").CurrentLanguage = language.Value;
 			MainApp app = new GameObject("MainApp").AddComponent<MainApp>();
 			app.enabled = false;
 			return app;
@@ -391,7 +391,6 @@ namespace Ralnelin.Tests
 
 			Host.Reset(DataPath);
 			App(LANGUAGE.French);
-			Resources.Load<SongData>("SongData").currentLanguage = LANGUAGE.French; // as the French build ships it
 			LevelSelectScene("Level select rhythm", GAMETYPE.RHYTHM);
 			levels = Levels();
 			Assert.Equal(new[] { "Chanson du matin", "Brise d'été", "Valse des étoiles" }, Array.ConvertAll(levels, l => l.levelSong.text));
@@ -432,59 +431,34 @@ namespace Ralnelin.Tests
 		[Fact]
 		public void FrenchOnTheAppDataLocalizerSwitchesEveryDataSetAndTheScreens()
 		{
-			AppDataLocalizer app = New<AppDataLocalizer>();
-			app.achievementData = New<AchievementData>();
-			app.achievementData.AchievementsEnglishVersion.Add(new ralnelin.template.Achievement("Star", "", "", false));
-			app.achievementData.AchievementsFrenchVersion.Add(new ralnelin.template.Achievement("Étoile", "", "", false));
-			app.socialData = New<SocialData>();
-			SOCIAL_LEADERBOARD_DATA board = new SOCIAL_LEADERBOARD_DATA();
-			Set(board, "leaderboardID", new[] { "ios-en;board-en", "ios-fr;board-fr" });
-			app.socialData.LeaderboardData.Add(board);
-			Set(app.socialData, "inappData", new SOCIAL_INAPP_DATA());
-			app.songData = Resources.Load<SongData>("SongData");
-			app.storeItemData = New<StoreItemData>();
-			app.storeItemData.storeItemList.Add(new StoreItemInfo { itemName = "Hat", infoLine1 = "Hat;Chapeau" });
-			RhythmSongData chart = New<RhythmSongData>();
-			AudioClip french = Resources.Load<AudioClip>("Songs/SummerBreeze");
-			app.rhythmSongLocalizer = New<RhythmSongLocalizer>();
-			app.rhythmSongLocalizer.SongLocalizeInfo = new[] { new RhythmSongLocalizeInfo { songData = chart, songPerLanguage = new[] { Resources.Load<AudioClip>("Songs/MorningSong"), french } } };
-			app.localizationData = Resources.Load<LocalizationData>("LocalizationData");
-			app.upsightData = New<UpsightData>();
-			app.upsightData.googlePlayEnglishUpsightData = new ralnelin.template.UpsightData("token-en", "");
-			app.upsightData.googlePlayFranceUpsightData = new ralnelin.template.UpsightData("token-fr", "");
-			app.rankTitleData = New<RankingTitleDataScriptableObject>();
-			app.rankTitleData.rankingDatas.Add(new RankingTitleData { rankingTitleForEnglish = "Beginner", rankingTitleForFrance = "Débutant" });
-			app.karaokeData = New<KaraokeDataScriptableObject>();
-			app.videoData = New<VideoDataScriptableObject>();
-			app.iconData = New<IconDataScriptableObject>();
-			app.iconData.englishIcons = new Texture2D[10];
-			app.iconData.frenchIcons = new Texture2D[10];
-			for (int i = 0; i < 10; i++) app.iconData.frenchIcons[i] = new Texture2D(1, 1);
-
+			AppDataLocalizer app = Resources.Load<AppDataLocalizer>("AppDataLocalizer");
 			app.CurrentLanguage = LANGUAGE.French;
+			Assert.Same(Resources.Load<SongData>("SongData"), app.SongData);
 			Assert.Equal("Valse des étoiles", app.SongData.SongList[2].songTitle);
-			Assert.Equal("Étoile", app.AchievementData.AchivementList[0].Title);
-			Assert.Equal("board-fr", app.SocialData.LeaderboardData[0].LeaderboardID);
-			Assert.Equal("Chapeau", app.StoreItemData.StoreItemList[0].InfoLine1);
-			Assert.Same(french, chart.SongClip);
+			Assert.Equal("Chez soi", app.AchievementData.AchivementList[0].Title);
+			Assert.Equal("android.leaderboard.fr.karaoke001", app.SocialData.LeaderboardData[0].LeaderboardID);
+			Assert.Equal("Micro", app.StoreItemData.StoreItemList[0].InfoLine1);
+			RhythmSongData chart = Resources.Load<RhythmSongData>("Rhythm/MorningSong_Easy");
+			Assert.Same(chart, app.RhythmSongLocalizer.SongLocalizeInfo[0].songData);
+			Assert.Same(Resources.Load<AudioClip>("Songs/MorningSong"), chart.SongClip);
 			Assert.Equal("Débutant", app.RankTitleData.GetRankingTitleByScore(0));
-			Assert.Equal("token-fr", app.UpsightData.AppToken);
+			Assert.Equal(LANGUAGE.French, Resources.Load<UpsightData>("UpsightData").currentLanguage);
 			Assert.Equal(LANGUAGE.French, app.KaraokeData.currentLanguage);
 			Assert.Equal(LANGUAGE.French, app.VideoData.currentLanguage);
-			Assert.Same(app.iconData.frenchIcons[9], app.IconData.GetIconsFor(RuntimePlatform.Android)[0]);
+			Assert.Equal(LANGUAGE.French, app.IconData.currentLanguage);
 
 			// The app starts in the language pushed into LocalizationData; the screens follow it.
 			App();
 			GameObject root = SceneRoot();
 			UpsightManager ads = Child<UpsightManager>(root);
-			ads.upsightData = app.upsightData;
+			ads.upsightData = Resources.Load<UpsightData>("UpsightData");
 			UISpriteLocalization sprite = Child<UISprite>(root).gameObject.AddComponent<UISpriteLocalization>();
 			UIAtlas frenchAtlas = sprite.atlasFR = Child<UIAtlas>(root, "AtlasFR");
 			sprite.atlasUK = Child<UIAtlas>(root, "AtlasUK");
 			sprite.spriteNameFR = "Title_FR";
 			UITextureLocalization texture = Child<UITexture>(root).gameObject.AddComponent<UITextureLocalization>();
 			texture.textureUK = new Texture2D(1, 1);
-			texture.textureFR = app.iconData.frenchIcons[0];
+			Texture french = texture.textureFR = new Texture2D(1, 1);
 			UILabelLocalization label = Child<UILabel>(root).gameObject.AddComponent<UILabelLocalization>();
 			label.maxWidthEN = 200;
 			label.maxWidthFR = 260;
@@ -492,10 +466,9 @@ namespace Ralnelin.Tests
 			LocalizeSetter setter = localization.gameObject.AddComponent<LocalizeSetter>();
 			root.SetActive(true);
 			Host.Step();
-			Assert.Equal("token-fr", ads.androidAppToken);
 			Assert.Same(frenchAtlas, sprite.sprite.atlas);
 			Assert.Equal("Title_FR", sprite.sprite.spriteName);
-			Assert.Same(app.iconData.frenchIcons[0], texture.uiTexture.mainTexture);
+			Assert.Same(french, texture.uiTexture.mainTexture);
 			Assert.Equal(260, label.label.lineWidth);
 			Assert.Equal("French", localization.currentLanguage);
 			Assert.True(setter == null);

@@ -147,7 +147,7 @@ namespace Ralnelin.Tests
 		[Fact]
 		public void FrenchStartFadesEachSplashInAndOutBeforeTheMainMenuWithoutTheStore()
 		{
-			Resources.Load<LocalizationData>("LocalizationData").CurrentLanguage = LANGUAGE.French;
+			Resources.Load<AppDataLocalizer>("AppDataLocalizer").CurrentLanguage = LANGUAGE.French;
 			List<string> trace = new List<string>();
 			Launch(2, () =>
 			{
