@@ -125,9 +125,10 @@ public class FrictionNode
 		NF2TimePoint = (F2Interval > 0) ? (F1Interval + NInterval) : TotalInterval * 10;
 		// Example: a distance of 100 split 25/50/25, with C1 = C2 = 1 and Interval 3, gives every
 		// interval 1 and MovingRate 50. N covers 50 and each other part covers 0.5 * 50 * 1 = 25.
-		MovingRate = TotalDistance / ((((Mathf.Pow(C1, 2) + 0.5f) / (3 * (Mathf.Pow(C1, 2))))
-			              * F1Interval) + NInterval + (((Mathf.Pow(C2, 2) + 0.5f) / (3 * (Mathf.Pow(C2, 2))))
-			              * F2Interval));
+		// An absent part adds nothing, so a zero C for it never divides by zero.
+		MovingRate = TotalDistance / (((F1Interval > 0) ? (((Mathf.Pow(C1, 2) + 0.5f) / (3 * (Mathf.Pow(C1, 2))))
+			              * F1Interval) : 0) + NInterval + ((F2Interval > 0) ? (((Mathf.Pow(C2, 2) + 0.5f) / (3 * (Mathf.Pow(C2, 2))))
+			              * F2Interval) : 0));
 
 		F1.Reset();
 		F2.Reset();

@@ -56,11 +56,12 @@ public class KaraokePool : MonoBehaviour
 
         Debug.Log("Pool is not enough");
 
-        // The overflow copy is cloned from the first entry and is not added to the list, so later
-        // spawns never reuse it. A pool with no entries throws here.
+        // The overflow copy is cloned from the first entry and added to the list, so later spawns
+        // reuse it once despawned. A pool with no entries throws here.
         T instantiatedObject = (T) Instantiate(this.pool[poolName][0], new Vector3(-9999, -9999, -9999), Quaternion.identity);
         instantiatedObject.gameObject.SetActive(true);
         instantiatedObject.transform.parent = this.pool[poolName][0].transform.parent;
+        this.pool[poolName].Add(instantiatedObject);
         
         return instantiatedObject;
     }

@@ -18,6 +18,8 @@ public class PasswordDeviceSendButton : MonoBehaviour {
 	}
 	public void SetEnable(bool bIsEnable)
 	{
+		// The keypad may call this before this button's Awake, so the button is looked up here too.
+		if(imageButton == null) imageButton = GetComponent<UIImageButton>();
 		// The colour change is applied as well, since the sprite tint is set separately from the
 		// button state.
 		imageButton.isEnabled = bIsEnable;

@@ -32,7 +32,9 @@ public class RhythmFacialController : MonoBehaviour
 	void Start () {
 		if ((songPlayer = GameObject.FindObjectOfType<RhythmSongPlayer>()) == null) {
 			Debug.Log("Error : cannot find [RhythmSongPlayer] in current scene");
-			// Destroy takes effect after Start returns, so the rest of Start still runs.
+			// Destroy takes effect after Start returns, so the rest of Start still runs; disabling
+			// keeps Update from running on the missing data this frame.
+			enabled = false;
 			Destroy(this);
 		}
 		else {
@@ -42,6 +44,7 @@ public class RhythmFacialController : MonoBehaviour
 			if (facialData == null) {
 				
 				Debug.Log("Error : FacialDatabase was not assign to a song");
+				enabled = false;
 				Destroy(this);
 				
 			} else {

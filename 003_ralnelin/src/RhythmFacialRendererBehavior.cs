@@ -62,18 +62,19 @@ public class RhythmFacialRendererBehaviorEye : RhythmFacialRendererBehavior {
 			yield break;
 		}
 
-		// The wait sits inside the material loop, so each frame takes 0.05s per material and
-		// materials change one after another.
+		// Every material shows the same frame, spriteFrameTime per frame, so both eyes blink together.
 		for (int i = 0; i< facialComponentList.sprite.Length; i++) {
 			for (int j = 0; j<targetMaterial.Count; j++) {
 				targetMaterial[j].mainTexture = facialComponentList.sprite[i];
-				yield return new WaitForSeconds(0.05f);
-				
-				// After the last frame each material is put back to the open first frame.
-				if (i == facialComponentList.sprite.Length-1) {
+			}
+			yield return new WaitForSeconds(spriteFrameTime);
+			
+			// After the last frame each material is put back to the open first frame.
+			if (i == facialComponentList.sprite.Length-1) {
+				for (int j = 0; j<targetMaterial.Count; j++) {
 					targetMaterial[j].mainTexture = facialComponentList.sprite[0];
 				}
-			}		
+			}
 		}					
 	}
 }

@@ -231,7 +231,7 @@ public class RhythmGameplay : SceneState
 		UpdateNotesPosition(true);
 		yelloGlowLine.gameObject.SetActive(false);
 		
-		ATInternetManager.Instance.SetPage(string.Concat("Autres_applis::RalneLin::Dance::#", songNameData.SongList[ingameConf.songIndex].name, "_", ingameConf.songIndex, "/", ingameConf.difficulty.ToString(), "/Luanch"));		
+		ATInternetManager.Instance.SetPage(string.Concat("Autres_applis::RalneLin::Dance::#", (songNameData != null && ingameConf.songIndex != -1) ? songNameData.SongList[ingameConf.songIndex].name : string.Empty, "_", ingameConf.songIndex, "/", ingameConf.difficulty.ToString(), "/Luanch"));		
 	}
 	void OnCountdownFinish()
 	{

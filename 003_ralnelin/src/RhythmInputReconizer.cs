@@ -162,6 +162,14 @@ public class RhythmInputReconizer : MonoBehaviour {
 						}
 					}
 					break;
+
+				case TouchPhase.Canceled:
+					// A touch the system cancels still ends a hold.
+					if (lastRhythmInput == RhythmInputType.Hold) {
+						SetLastRhythmInput(RhythmInputType.None);
+						ActionOnHoldEnd();
+					}
+					break;
 				}
 			}
 			else if (i == 1) {

@@ -51,11 +51,12 @@ public class RhythmPool : MonoBehaviour {
 		
 		Debug.Log("Pool is not enough for poolname = " + poolName);
 		
-		// When all copies are busy, clones the first copy into the same parent; the clone is not
-		// added to the list, so it is never reused.
+		// When all copies are busy, clones the first copy into the same parent; the clone joins the
+		// list, so it is reused once despawned.
 		T rhythmObject = GameObject.Instantiate(pool[poolName][0], new Vector3(-9999, -9999, -9999), Quaternion.identity) as T;
 		rhythmObject.gameObject.SetActive(true);
 		rhythmObject.transform.parent = pool[poolName][0].transform.parent;
+		pool[poolName].Add(rhythmObject);
 		return rhythmObject;
 	}
 	

@@ -110,12 +110,15 @@ public class RhythmSongPlayer : MonoBehaviour {
 	}
 	
 	public void Pause() {
+		// A pending lead-in start is dropped; Play starts it again with the time left.
+		StopAllCoroutines();
 		audio.Pause();
 		IsSongPlaying = false;
 		ActionOnPause();
 	}
 	
 	public void Stop() {
+		StopAllCoroutines();
 		audio.Stop();
 		IsSongPlaying = false;
 		SmoothAudioTime = 0;

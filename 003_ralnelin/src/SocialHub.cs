@@ -133,7 +133,7 @@ public class SocialHub : MonoBehaviour
 				for(int j=0; j<socialData.AchievementData.Count; j++)
 				{
 					// find match achievementID
-					if(achievements[i].id.CompareTo (socialData.AchievementData[j].AchievementID) == 0)
+					if(achievements[i].completed && achievements[i].id.CompareTo (socialData.AchievementData[j].AchievementID) == 0)
 					{
 						Debug.Log("Set [ON] achievement : [" + achievements[i].id + "] to [Local]");
 						// Earned on the server marks the same index earned locally.
@@ -152,7 +152,7 @@ public class SocialHub : MonoBehaviour
 					for(int i=0; i<achievements.Length; i++)
 					{
 						// find match achievementID
-						if(achievements[i].id.CompareTo (socialData.AchievementData[j].AchievementID) == 0)
+						if(achievements[i].completed && achievements[i].id.CompareTo (socialData.AchievementData[j].AchievementID) == 0)
 						{
 							isOnServer = true;
 						}

@@ -106,7 +106,7 @@ public class StoreController : MonoBehaviour {
 		// Only z is overridden so that the drag collider sits at gridColliderCenterZ relative to
 		// the item buttons.
 		storeItemContainerBoxCollider.center = new Vector3(storeItemContainerBoxCollider.center.x,storeItemContainerBoxCollider.center.y,gridColliderCenterZ);
-		storeItemContainer.gameObject.AddComponent<UIDragPanelContents>();
+		if(storeItemContainer.GetComponent<UIDragPanelContents>()==null) storeItemContainer.gameObject.AddComponent<UIDragPanelContents>();
 	}
 
 	private void OnReturnPassword(int returnedPass)
@@ -391,7 +391,10 @@ public class StoreController : MonoBehaviour {
 											   storeItemPanel.clipRange.z,
 											   storeItemPanel.clipRange.w);
 		
-		// Each call adds another UIDragPanelContents and collider pass on the grid.
+		InitializePageNumber();
+		UpdatePageNumberToUI();
+		
+		// The collider is resized to the shown items; the grid keeps its one UIDragPanelContents.
 		StartCoroutine(AddDraggablePanelContentsScriptToGrid(0.1f));
 	}
 }

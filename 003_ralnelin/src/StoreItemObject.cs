@@ -109,8 +109,8 @@ public class StoreItemObject : MonoBehaviour {
 			
 			itemImage.color = Color.white;
 			
-			// Re-enabling skips sold items so they stay unclickable.
-			if(!bIsSold)
+			// Re-enabling skips sold and locked items so they stay unclickable.
+			if(!bIsSold && !bIsLock)
 			{
 				enabled = true;
 				buttonEventCall.enabled = true;
@@ -179,6 +179,8 @@ public class StoreItemObject : MonoBehaviour {
 		}
 		else
 		{
+			itemTypeIcon.spriteName = (itemType==STOREITEM_TYPE.PASSWORD) ? itemTypeIconName_Password : itemTypeIconName_Coin;
+			
 			// Unlocking restores the price only for unsold coin items, matching SetSold.
 			if(!bIsSold && itemType!=STOREITEM_TYPE.PASSWORD)
 			{

@@ -64,6 +64,8 @@ namespace ralnelin {
         /// </summary>
         private void Awake() {
             instance = this;
+            // A manager made on demand by Instance has no data set, so it takes the shipped one.
+            if (AchievementData == null) AchievementData = Resources.Load<AchievementData>("AchievementData");
 
             // Entry i checks the achievement with index i, which also names the pref key
             // "ACHIEVEMENT_i". The order must match AchievementData's lists.
@@ -109,8 +111,8 @@ namespace ralnelin {
                     // Queued for the popup first, then saved. Both happen in the same call, so a
                     // newly unlocked index is never saved without being queued.
                     if (isAccomplish) {
-                        // Add to queue to show popup.
-                        AchievementUnlockQueue.UnlockedAchievements.Add(i);
+                        // Add to queue to show popup; a manager made on demand has no queue to show it.
+                        if (AchievementUnlockQueue != null) AchievementUnlockQueue.UnlockedAchievements.Add(i);
 
                         // Save status.
                         SetAchievementAccomplishment(i, true);

@@ -282,7 +282,8 @@ namespace ralnelin
 
         private void ResumeAudio()
         {
-            this.musicSource.Play();
+            // Before the music delay is reached, OnMovieUpdate starts the music itself.
+            if (this.isAudioStarted) this.musicSource.Play();
         }
 
         private void StartMicrophone()

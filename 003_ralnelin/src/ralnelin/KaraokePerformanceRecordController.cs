@@ -89,7 +89,8 @@ namespace ralnelin {
 				return true; // Break if streaming
 			}
 
-			if(selectedSong == songEnum) {
+			// A take that ended or was cleared is not paused or playing, so tapping it plays it anew.
+			if(selectedSong == songEnum && (isPerformanceRecordPlaying || isPerformanceRecordPause)) {
 				if(isPerformanceRecordPlaying && !isPerformanceRecordPause) {
 					PausePerformanceRecord();
 					return false;
@@ -201,7 +202,7 @@ namespace ralnelin {
 			performanceRecordAudio.Stop();
 			backgroundMusic.Play();
 			
-			selectedSong = ralnelin.Enum.Song.None;
+			// The song stays selected, so the delete button still deletes its take.
 			isPerformanceRecordPlaying = false;
 			isPerformanceRecordPause = false;
 		}
@@ -241,6 +242,8 @@ namespace ralnelin {
 
 		private void StopAndClearRecord() {
 			performanceRecordAudio.Stop();
+			// A paused take is gone with its clip, so there is nothing left to resume.
+			isPerformanceRecordPause = false;
 			if(performanceRecordAudio.clip != null) {
 				Destroy(performanceRecordAudio.clip);
 				performanceRecordAudio.clip = null;

@@ -158,7 +158,7 @@ namespace ralnelin {
 			maxPanelPos = dragblePanel.transform.localPosition.x;
 
 			// Calculate song grid width is less than clip width. (If yes, set center position))
-			if(uiGrid.cellWidth * levelInfo.Length < dragblePanel.panel.clipRange.z) {
+			if(uiGrid.cellWidth * uiGrid.transform.childCount < dragblePanel.panel.clipRange.z) {
 				dragblePanel.relativePositionOnReset = new Vector2(0.5f, 0.0f);
 				dragblePanel.disableDragIfFits = true;
 			} else {

@@ -189,7 +189,7 @@ namespace ralnelin
                 {
                     // if not ever encountering the End of the line.
                     // End of one Lyric's line.           
-                    if (lyricDatas[i].flag == 'n')
+                    if (lyricDatas[i].flag == 'n' && i > 0)
                     {
                         LyricLineEndTime = lyricDatas[i - 1].endTime;
 
@@ -198,7 +198,7 @@ namespace ralnelin
                         LyriclineStartTime = lyricDatas[i].startTime;
                         new_lyricDatas = new List<LyricData>();
                     }
-                    else if (i == iLimit)
+                    if (i == iLimit)
                     {
                         // The final entry closes the last line; the break skips the shared add so
                         // it is not added twice.
@@ -243,6 +243,9 @@ namespace ralnelin
                         // If LyricLines back
                         if (index < lastLyricLineIndex)
                         {
+                            // Rows showing later lines are cleared before they go back to the pool,
+                            // so their clipping can't add them a second time.
+                            ClearAllUiLyrics();
                             displayingLyricLineIndice.Clear();
                             ResetAvailableLyricLineControllerIndice();
                         }

@@ -6,6 +6,7 @@ namespace ralnelin
 	/// Lazily created singleton that records from the default microphone (null device) into its own
 	/// AudioSource.
 	/// </summary>
+	[RequireComponent (typeof(AudioSource))]
 	public class MicrophoneController : MonoBehaviour
 	{
 		private static MicrophoneController instance;

@@ -211,8 +211,8 @@ namespace ralnelin.scene {
 
 			tapToContinue.SetActive(false);
 
-			// Unlike Awake, this indexes the song list without a range check.
-			string songName = songData.SongList[conf.songIndex].name;
+			// As in Awake, a negative or out-of-range song index gives no song name.
+			string songName = (conf.songIndex >= 0 && conf.songIndex < songData.SongList.Count) ? songData.SongList[conf.songIndex].name : string.Empty;
 			switch (conf.gameType) {
 				case GAMETYPE.KARAOKE:
 					ATInternetManager.Instance.SetPage("Autres_applis::RalneLin::Karaoke::" + songName + "_" + conf.songIndex + "/" + conf.difficulty + "/" + conf.result_score);

@@ -27,7 +27,7 @@ namespace ralnelin.statistic{
 		
 		public UpsightData upsightData;
 	
-		public UpsightManager Instance{
+		public static UpsightManager Instance{
 			get{
 				if(instance==null)
 				{
@@ -41,6 +41,8 @@ namespace ralnelin.statistic{
 		protected void Awake()
 		{
 			instance = this;
+			// A manager made on demand by Instance takes the shipped data.
+			if(upsightData == null) upsightData = Resources.Load<UpsightData>("UpsightData");
 			
 			#if UNITY_ANDROID
 			androidAppToken = upsightData.AppToken;

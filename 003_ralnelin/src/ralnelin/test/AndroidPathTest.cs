@@ -59,9 +59,10 @@ namespace ralnelin.test
 			{
 				www = new WWW(Application.streamingAssetsPath + "/" + songName + extensions[i]);
 				
-				// Busy-waits on the request inside one frame; the loop only ends when the request
-				// finishes or reports progress above zero.
-				while (!www.isDone)
+				// Busy-waits on the request inside one frame, polling at least once, so a request
+				// already finished is checked too; the loop ends when the request finishes or
+				// reports progress above zero.
+				do
 				{
 					Debug.Log("Song = " + songName + extensions[i] + ", Progress = " + www.progress);
 					// Any progress above zero is taken as proof the file exists; a request that
@@ -72,7 +73,7 @@ namespace ralnelin.test
 						this.PrintMessage("Found: " + songName + extensions[i]);
 						break;
 					}
-				}
+				} while (!www.isDone);
 			}
 		}
 	}

@@ -33,10 +33,6 @@ namespace ralnelin.ui
 		public override void HidePopup ()
 		{
 			base.HidePopup ();
-
-			// Clears the callback after hiding, so a fade-out that completes later does not run
-			// it.
-			OnBeforeDestroyAchievementUnlockPopup = null;
 		}
 		
 		protected override void Show (bool show)
@@ -59,6 +55,8 @@ namespace ralnelin.ui
 			if (OnBeforeDestroyAchievementUnlockPopup != null)
 			{
 				OnBeforeDestroyAchievementUnlockPopup();
+				// Cleared once run, so a second fade-out does not run it again.
+				OnBeforeDestroyAchievementUnlockPopup = null;
 			}
 			
 			//close achievement unlock popup

@@ -56,8 +56,9 @@ namespace ralnelin.ui
 					leaderboardPlayerInfo = Instantiate(leaderboardPlayerInfo1) as AlvoFenLeaderboardPlayerInfo;
 				}
 
-				// Rows are named with their index so the sorted grid lays them out by name.
-				leaderboardPlayerInfo.gameObject.name = "LeaderboardPlayerInfo" + i;
+				// Rows are named with their index, padded to three digits, so the sorted grid lays them
+				// out in rank order.
+				leaderboardPlayerInfo.gameObject.name = "LeaderboardPlayerInfo" + i.ToString("000");
 				leaderboardPlayerInfo.transform.parent = this.grid.transform;
 				leaderboardPlayerInfo.transform.localScale = Vector3.one;
 				
@@ -66,8 +67,8 @@ namespace ralnelin.ui
 				leaderboardPlayerInfo.Score = learderboardPlayerInfoList[i].score.ToString();
 			}
 
-			// The grid sorts by name, so "LeaderboardPlayerInfo10" lands before
-			// "LeaderboardPlayerInfo2".
+			// The grid sorts by name: "LeaderboardPlayerInfo002" lands before
+			// "LeaderboardPlayerInfo010".
 			this.grid.sorted = true;
 			this.grid.Reposition();
 		}

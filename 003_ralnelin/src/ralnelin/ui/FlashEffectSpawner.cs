@@ -48,6 +48,9 @@ namespace ralnelin.ui
 					break;
 			}
 
+			// Unit scale first, which the configured scale below then replaces.
+			flashObject.transform.localScale = Vector3.one;
+
 			switch (ScaleInputType)
 			{
 				case InputType.Vector3:
@@ -57,10 +60,6 @@ namespace ralnelin.ui
 					flashObject.transform.localScale = TransformScale.localScale;
 					break;
 			}
-
-			// Overwrites whatever scale the switch above set, so the spawned flash always ends at
-			// unit scale.
-			flashObject.transform.localScale = Vector3.one;
 
 			// The flash destroys itself LifeTime seconds after it appears.
 			Destroy(flashObject, this.LifeTime);

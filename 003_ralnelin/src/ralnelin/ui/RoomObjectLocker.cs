@@ -29,9 +29,9 @@ namespace ralnelin.ui {
 				if(isLocked) {
 					if(AnimatedButton != null) {
 						AnimatedButton.enabled = false;
-						// This also disables the UIAnimatedButton on this object, even when the
-						// assigned one sits elsewhere, and only when AnimatedButton is not null.
-						GetComponent<ralnelin.Common.NGUI.UIAnimatedButton>().enabled = false;
+						// This also disables the UIAnimatedButton on this object, if it has one, even
+						// when the assigned one sits elsewhere; unlocking enables both again.
+						if(GetComponent<ralnelin.Common.NGUI.UIAnimatedButton>() != null) GetComponent<ralnelin.Common.NGUI.UIAnimatedButton>().enabled = false;
 					}
 					if(RoomObjectButton != null){
 						RoomObjectButton.enabled = false;
@@ -50,6 +50,7 @@ namespace ralnelin.ui {
 				} else {
 					if(AnimatedButton != null) {
 						AnimatedButton.enabled = true;
+						if(GetComponent<ralnelin.Common.NGUI.UIAnimatedButton>() != null) GetComponent<ralnelin.Common.NGUI.UIAnimatedButton>().enabled = true;
 					}
 					if(RoomObjectButton != null){
 						RoomObjectButton.enabled = true;

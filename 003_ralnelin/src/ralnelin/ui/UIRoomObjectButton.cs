@@ -132,6 +132,9 @@ namespace ralnelin.ui
 				
 				this.ButtonSelectedController.SetSelectedButton(GroupName, ButtonID);
 				
+				// A choice restored at load (no sound) is not a new placement.
+				if(!playSfx) return;
+				
 				// This flag is set on every placement, before the achievement check, which may
 				// depend on it.
 				PlayerPrefs.SetInt("TEMP_PLACE_FIRST_OBJECT", 1);

@@ -47,6 +47,7 @@ namespace ralnelin.ui
 		{	
 			float xPos = 0;
 			Transform t;
+			Transform prevPlaced = null;
 			int childCount = transform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
@@ -57,16 +58,16 @@ namespace ralnelin.ui
 					continue;
 				}
 				
-				if(i>0)
+				if(prevPlaced != null)
 				{
-					// The spacing always measures against the child just before, even if that one
-					// is inactive and skipped.
-					Transform prevObj = transform.GetChild(i - 1).GetChild(0);
+					// The spacing measures against the last child placed, skipping hidden ones.
+					Transform prevObj = prevPlaced.GetChild(0);
 					Transform currentObj = t.GetChild(0);
 					xPos += prevObj.localScale.x/2 + GapDistance + currentObj.localScale.x/2;
 				}
 				
 				t.localPosition = new Vector3(xPos, t.localPosition.y, t.localPosition.z);
+				prevPlaced = t;
 			}
 		}
 		
