@@ -137,7 +137,8 @@ namespace ralnelin.ui
 				RoomObject.transform.localScale = Vector3.one;
 			}
 			
-			ATInternetManager.Instance.SetClick("Room customization::Object placed");
+			// A choice restored at load shows without animation and is not a new placement.
+			if(playAnimation) ATInternetManager.Instance.SetClick("Room customization::Object placed");
 		}
 		
 		protected virtual void HideRoomObject(bool playAnimation)
