@@ -83,6 +83,10 @@ namespace Ralnelin.Tests
 			Assert.True(music.time > musicAt);
 			Assert.Equal("button_play", buttons[0].playStateSprite.spriteName);
 
+			// Resumed and played to its end, the take can still be deleted.
+			UICamera.Click(buttons[0].gameObject);
+			Host.Run(2f);
+			Assert.False(records.performanceRecordAudio.isPlaying);
 			UICamera.Click(delete.gameObject);
 			Host.Run(0.2f);
 			Assert.False(Exists("MorningSong_PERFORMANCE_RECORD.wav"));

@@ -111,13 +111,13 @@ namespace Ralnelin.Tests
 			Scale(coinPopup.YesButton, "ScaleUp", 1f);
 			Scale(coinPopup.NoButton, "ScaleUp", 1f);
 
-			// The keys wake before the device, whose Awake greys the send key.
+			// The device wakes before the keys, and its Awake greys the send key.
+			keypad = store.passwordPopup = Child<PasswordDevice>(root, "PasswordDevice");
 			GameObject pad = Obj(root, "Keypad");
 			send = Child<PasswordDeviceSendButton>(pad, "Send");
 			send.gameObject.AddComponent<BoxCollider>();
 			send.gameObject.AddComponent<UIImageButton>();
 			send.currentSprite = send.gameObject.AddComponent<UISprite>();
-			keypad = store.passwordPopup = Child<PasswordDevice>(root, "PasswordDevice");
 			send.passwordDevice = keypad;
 			keypad.sendButton = send;
 			slots = Enumerable.Range(0, 4).Select(i => Child<UISprite>(pad, "Slot" + i)).ToArray();
@@ -193,6 +193,8 @@ namespace Ralnelin.Tests
 			Assert.Equal(Vector3.zero, store.storeItemPanel.transform.localPosition);
 			UICamera.Click(allFilter);
 			Assert.Equal(9, Tiles().Count);
+			Host.Run(0.2f);
+			Assert.Single(store.storeItemContainer.GetComponents<UIDragPanelContents>());
 
 			Buy("Guitar");
 			Host.Run(0.3f);
@@ -261,10 +263,16 @@ namespace Ralnelin.Tests
 		{
 			StoreItemData data = ScriptableObject.CreateInstance<StoreItemData>();
 			data.storeItemList.Add(new StoreItemInfo { itemName = "CodeItem", itemType = STOREITEM_TYPE.PASSWORD, itemCategory = STOREITEM_CATEGORY.CLOTH, price = 100, password = 2580, infoLine1 = "Code item", infoLine2 = "" });
-			OpenStore(data, 0);
+			data.storeItemList.Add(new StoreItemInfo { itemName = "LockedItem", itemType = STOREITEM_TYPE.COIN, itemCategory = STOREITEM_CATEGORY.DECORATION, price = 50, bIsLock = true, infoLine1 = "Locked item", infoLine2 = "" });
+			OpenStore(data, 100);
 			StoreItemObject tile = Tile("CodeItem");
 			Assert.True(tile.enabled);
 			Assert.False(tile.priceLabel.gameObject.activeSelf);
+			// A locked item stays shut though the coins cover it.
+			Assert.False(Tile("LockedItem").enabled);
+			UICamera.Click(Tile("LockedItem").gameObject);
+			Host.Run(1f);
+			Assert.False(modalSheet.activeSelf);
 
 			Enter(2);
 			Assert.False(slots[0].gameObject.activeSelf);
