@@ -142,7 +142,8 @@ namespace Ralnelin.Tests
 			mouth = new Material { name = "Lin_mouth" };
 			eyeL = new Material { name = "Lin_Face_L" };
 			eyeR = new Material { name = "Lin_Face_R" };
-			Child<Renderer>(girls[0]).materials = new[] { mouth, eyeL, eyeR };
+			// The left eye has a second material (its highlight), so one renderer steps two materials.
+			Child<Renderer>(girls[0]).materials = new[] { mouth, eyeL, eyeR, new Material { name = "Lin_Face_L_Highlight" } };
 
 			Child<RhythmDanceController>(root);
 			Child<RhythmFacialController>(root);
@@ -234,7 +235,9 @@ namespace Ralnelin.Tests
 			Assert.True(Host.RunUntil(() => result != null, 15f));
 		}
 
-		string MouthFrame { get { return mouth.mainTexture == null ? null : mouth.mainTexture.name; } }
+		static string FrameOf(Material material) { return material.mainTexture == null ? null : material.mainTexture.name; }
+
+		string MouthFrame { get { return FrameOf(mouth); } }
 
 		[Fact]
 		public void DanceRoundGradesTouchesAndHandsTheResultToScore()
@@ -251,6 +254,9 @@ namespace Ralnelin.Tests
 			Assert.False(player.IsPlaying());
 			Assert.True(Host.RunUntil(player.IsPlaying, 2f));
 			Assert.InRange(Time.time, 3f, 3.2f);
+			// Both eyes show the same frame all through a blink.
+			Assert.True(Host.RunUntil(() => FrameOf(eyeL) == "Lin_Eye_L_Normal02", 0.5f));
+			for (int k = 0; k < 8; k++, Host.Step()) Assert.Equal(FrameOf(eyeL).Replace("_L_", "_R_"), FrameOf(eyeR));
 
 			Tap(1.0f);
 			Assert.Equal("Perfect", resultLabel.text);
@@ -448,6 +454,14 @@ namespace Ralnelin.Tests
 			Assert.True(song.audio.isPlaying);
 			Assert.InRange(song.audio.time, 0.45f, 0.55f);
 			Assert.InRange(song.GetCurrentTime(), 0.45f, 0.55f);
+			// A stop during the lead-in drops the pending start.
+			song.Stop();
+			song.StartAt(-1f);
+			song.Play();
+			Host.Run(0.5f);
+			song.Stop();
+			Host.Run(1f);
+			Assert.False(song.audio.isPlaying);
 			Assert.Empty(Host.Errors);
 		}
 	}

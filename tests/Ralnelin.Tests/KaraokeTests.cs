@@ -35,7 +35,7 @@ namespace Ralnelin.Tests
 		static UILabel Label(GameObject parent) { return Child<UILabel>(parent, "Label"); }
 
 		/// <summary>The "Karaoke game" scene for the first song, reached from level select with the given difficulty.</summary>
-		KaraokeGameplay BuildScene(LEVEL_DIFFICULTY difficulty, int lyricRows = 2)
+		KaraokeGameplay BuildScene(LEVEL_DIFFICULTY difficulty, int lyricRows = 2, bool microphoneController = true)
 		{
 			new GameObject("[ATInternet Manager]").AddComponent<ATInternetManager>(); // left by the app start
 			SConf_InGameLevel config = new SConf_InGameLevel();
@@ -54,7 +54,7 @@ namespace Ralnelin.Tests
 			music.playOnAwake = false;
 			game.microphoneSource = Child<AudioSource>(root, "[Microphone Controller]");
 			game.microphoneSource.playOnAwake = false;
-			game.microphoneSource.gameObject.AddComponent<MicrophoneController>();
+			if (microphoneController) game.microphoneSource.gameObject.AddComponent<MicrophoneController>();
 
 			game.moviePlayer = Child<MoviePlayer>(root, "Movie");
 			game.moviePlayer.movieScreen = Child<MediaPlayerCtrl>(root, "Screen").gameObject;
@@ -260,8 +260,10 @@ namespace Ralnelin.Tests
 		[Fact]
 		public void CancelGameStopsTheRoundAndReturnsToLevelSelectKaraoke()
 		{
-			KaraokeGameplay game = BuildScene(LEVEL_DIFFICULTY.Easy);
+			// Without a controller in the scene the round records through the one it makes.
+			KaraokeGameplay game = BuildScene(LEVEL_DIFFICULTY.Easy, microphoneController: false);
 			Assert.True(Host.RunUntil(() => game.musicSource.isPlaying, 6f));
+			Assert.True(MicrophoneController.Instance.audio.isPlaying);
 			GameObject.FindGameObjectWithTag("GameController").SendMessage("CancelGame");
 			Assert.False(game.musicSource.isPlaying);
 			Assert.False(Microphone.IsRecording(null));
@@ -348,6 +350,28 @@ namespace Ralnelin.Tests
 			Host.RunUntil(() => music.time >= 5.4f);
 			Assert.Equal(2, row.lyricLineIndex);
 			Assert.Equal(4, row.transform.childCount); // "and sing"
+			Assert.Empty(Host.Errors);
+		}
+
+		[Fact]
+		public void ASheetMayOpenAndCloseWithAnNFlagAndSeekingBackShowsItsLinesAgain()
+		{
+			KaraokeGameplay game = BuildScene(LEVEL_DIFFICULTY.Easy);
+			LyricLineController[] rows = game.lyricController.lyricLineControllers;
+			AudioSource music = game.musicSource;
+			Host.Step();
+			// The first word flagged 'n' starts no empty line; the last one makes a line of its own.
+			string sheet = Resources.Load<TextAsset>("Songs/MorningSong_Sheet").text.Replace("Good,", "Good,n").Replace("sing,", "sing,n");
+			game.lyricController.SetLyricDatas(LyricHelper.GetLyricDatas(CSVReader.SplitCsvGrid(sheet)));
+			Assert.True(Host.RunUntil(() => music.isPlaying, 6f));
+			Host.RunUntil(() => music.time >= 5.7f);
+			Assert.Equal(new int[] { 2, 1 }, new int[] { rows[0].lyricLineIndex, rows[1].lyricLineIndex });
+			music.time = 1f; // back into the first line while both rows show later ones
+			Host.RunUntil(() => music.time >= 5.7f);
+			Assert.Equal(new int[] { 2, 1 }, new int[] { rows[0].lyricLineIndex, rows[1].lyricLineIndex });
+			Host.RunUntil(() => music.time >= 6.5f);
+			Assert.Equal(3, rows[1].lyricLineIndex);
+			Assert.Equal("sing", rows[1].transform.GetChild(0).GetComponent<UILyric>().Text);
 			Assert.Empty(Host.Errors);
 		}
 
