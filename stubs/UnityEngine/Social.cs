@@ -95,13 +95,13 @@ namespace UnityEngine.SocialPlatforms
 			callback(user.authenticated);
 		}
 
-		/// <summary>The completed achievements.</summary>
+		/// <summary>Every achievement with progress reported, with its progress; completed only at 100.</summary>
 		public void LoadAchievements(Action<IAchievement[]> callback)
 		{
-			List<IAchievement> done = new List<IAchievement>();
+			List<IAchievement> known = new List<IAchievement>();
 			foreach (KeyValuePair<string, double> a in Achievements)
-				if (a.Value >= 100.0) done.Add(new Achievement { id = a.Key, percentCompleted = a.Value });
-			callback(done.ToArray());
+				known.Add(new Achievement { id = a.Key, percentCompleted = a.Value });
+			callback(known.ToArray());
 		}
 
 		public void ShowAchievementsUI() { Show("achievements"); }

@@ -74,6 +74,16 @@ namespace Ralnelin.Tests
 		}
 
 		[Fact]
+		public void AManagerMadeOnDemandSavesAnUnlock()
+		{
+			PlayerPrefs.SetInt("TEMP_PLACE_FIRST_OBJECT", 1);
+			AchievementManager.Instance.CheckAccomplishAchievements();
+			Assert.Equal(1, PlayerPrefs.GetInt("ACHIEVEMENT_0", 0));
+			Assert.Equal(new[] { "ach-0" }, platform.Achievements.Keys);
+			Assert.Empty(Host.Errors);
+		}
+
+		[Fact]
 		public void TheScreenShowsTheChosenAchievementAndHidesItOnASecondClick()
 		{
 			PlayerPrefs.SetInt("ACHIEVEMENT_2", 1);

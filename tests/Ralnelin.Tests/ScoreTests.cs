@@ -299,6 +299,9 @@ namespace Ralnelin.Tests
 			Assert.Equal(new[] { "ach-10", "ach-12", "ach-5", "ach-8" }, platform.Achievements.Keys.OrderBy(k => k));
 			Assert.False(tapToContinue.activeSelf);
 			Assert.True(Host.RunUntil(() => popups.transform.childCount == 0, 4f));
+			// The last popup's end restarts the wait for the prompt.
+			Host.Run(1f);
+			Assert.False(tapToContinue.activeSelf);
 			Assert.True(Host.RunUntil(() => tapToContinue.activeSelf, 3f));
 
 			// The take played back over the paused music, then saved.

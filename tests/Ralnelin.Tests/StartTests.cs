@@ -220,7 +220,10 @@ namespace Ralnelin.Tests
 		public void PlayGamesSyncsAchievementsBothWaysPostsScoresByKeyAndShowsTheBoards()
 		{
 			PlayerPrefs.SetInt("ACHIEVEMENT_1", 1);
+			PlayerPrefs.SetInt("ACHIEVEMENT_6", 1);
 			PlayGamesPlatform.Instance.Achievements["android.achievement.05"] = 100.0;
+			PlayGamesPlatform.Instance.Achievements["android.achievement.03"] = 50.0;
+			PlayGamesPlatform.Instance.Achievements["android.achievement.07"] = 50.0;
 			SocialAchievementButton achievements = null;
 			SocialLeaderboardButton leaderboards = null;
 			Host.Scenes["Main menu"] = () =>
@@ -233,7 +236,10 @@ namespace Ralnelin.Tests
 			Launch();
 
 			Assert.Equal(1, PlayerPrefs.GetInt("ACHIEVEMENT_4", 0));
-			Assert.Equal(new[] { "android.achievement.02", "android.achievement.05" }, PlayGamesPlatform.Instance.Achievements.Keys.OrderBy(k => k));
+			// Partial progress on the server is not earned locally; a local one still partial there is posted.
+			Assert.Equal(0, PlayerPrefs.GetInt("ACHIEVEMENT_2", 0));
+			Assert.Equal(new[] { "android.achievement.02 100", "android.achievement.03 50", "android.achievement.05 100", "android.achievement.07 100" },
+				PlayGamesPlatform.Instance.Achievements.OrderBy(a => a.Key).Select(a => a.Key + " " + a.Value));
 
 			Tap(leaderboards.gameObject);
 			SocialHub.Instance.PostLeaderboardByKeyname(GAMETYPE.RHYTHM + 3.ToString("000"), 4200);
@@ -287,6 +293,12 @@ namespace Ralnelin.Tests
 			Tap(board.yesButton);
 			Tap(button.gameObject);
 			Assert.Equal(new[] { "1. rival 900", "2. player 500 marked" }, rows());
+			// Ten more players signed in at the portal: the grid lays the twelve rows out in rank order.
+			Tap(board.yesButton);
+			hub.OnAuthenticateReturnHandler = null;
+			for (int i = 0; i < 10; i++) { hub.Login("fan" + i, "pw"); Host.Step(); hub.ReportScore(400 - i); }
+			Tap(button.gameObject);
+			Assert.Equal(Enumerable.Range(1, 12).Select(r => r + "."), board.grid.GetComponentsInChildren<AlvoFenLeaderboardPlayerInfo>().OrderBy(r => r.transform.localPosition.x).Select(r => r.RankingNumber));
 
 			Tap(board.logoutButton);
 			Assert.False(hub.IsAuthenticated());
