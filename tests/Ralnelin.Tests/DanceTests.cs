@@ -435,6 +435,19 @@ namespace Ralnelin.Tests
 		}
 
 		[Fact]
+		public void AFlashAppearsAfterItsDelayAtTheScaleSet()
+		{
+			FlashEffectSpawner spawner = new GameObject("spawner").AddComponent<FlashEffectSpawner>();
+			spawner.FlashObjectPrefab = new GameObject("Flash");
+			spawner.Delay = 0.5f;
+			spawner.ScaleInputType = InputType.Vector3;
+			spawner.Vector3Scale = new Vector3(2f, 2f, 1f);
+			spawner.SpawnFlashObject();
+			Host.Run(0.6f);
+			Assert.Equal(new Vector3(2f, 2f, 1f), GameObject.Find("Flash(Clone)").transform.localScale);
+		}
+
+		[Fact]
 		public void SongPlayerWithANegativeStartTimeStartsTheAudioAfterTheDelay()
 		{
 			LeadInSongPlayer song = new GameObject("song").AddComponent<LeadInSongPlayer>();

@@ -1,4 +1,5 @@
 using ralnelin;
+using ralnelin.Common.NGUI;
 using ralnelin.data;
 using ralnelin.template;
 using ralnelin.ui;
@@ -114,6 +115,9 @@ namespace Ralnelin.Tests
 						GameObject button = root.transform.Find(lockers[i][j]).gameObject;
 						RoomObjectLocker locker = button.AddComponent<RoomObjectLocker>();
 						locker.LockerBackground = Child<UISprite>(button, "Lock");
+						// The pressed look comes from a tab elsewhere; Iris_02 has its own as well.
+						locker.AnimatedButton = Child<UIAnimatedButton>(root, lockers[i][j] + " tab");
+						if (j == 1) button.AddComponent<UIAnimatedButton>();
 						unlock.RoomObjectDatabase[i].Buttons[j] = locker;
 					}
 				}
@@ -193,6 +197,14 @@ namespace Ralnelin.Tests
 			// The cheer spawned by a placement plays in the next scene and then goes.
 			Host.Run(2f);
 			Assert.Null(Object.FindObjectOfType<AvatarCheering>());
+
+			// A placement brought back by the room is no new one: no cheer.
+			Tap("Guitar");
+			Reopen();
+			Host.Run(2f);
+			Reopen();
+			Assert.Equal(Vector3.one, Find("GuitarObject").transform.localScale);
+			Assert.Null(Object.FindObjectOfType<AvatarCheering>());
 			Assert.Empty(Host.Errors);
 		}
 
@@ -209,12 +221,35 @@ namespace Ralnelin.Tests
 
 			Assert.True(Find("Guitar").GetComponent<RoomObjectLocker>().LockerBackground.enabled);
 			Assert.False(Find("Iris_02").GetComponent<RoomObjectLocker>().LockerBackground.enabled);
+			Assert.False(Find("Guitar tab").GetComponent<UIAnimatedButton>().enabled);
 			Tap("Guitar");
 			Tap("Iris_02");
 			Assert.Equal(Vector3.zero, Find("GuitarObject").transform.localScale);
 			Assert.Equal("", PlayerPrefs.GetString("Guitar01Group_BUTTON_GROUP"));
 			Assert.Equal("Iris_02", Shown("Iris"));
+
+			// Opening a lock again gives back both buttons it took.
+			RoomObjectLocker iris = Find("Iris_02").GetComponent<RoomObjectLocker>();
+			iris.IsLocked = true;
+			iris.IsLocked = false;
+			Assert.True(Find("Iris_02").GetComponent<UIAnimatedButton>().enabled);
+			Assert.True(Find("Iris_02 tab").GetComponent<UIAnimatedButton>().enabled);
 			Assert.Empty(Host.Errors);
+		}
+
+		[Fact]
+		public void TheObjectRowSpacesShownObjectsPastHiddenOnes()
+		{
+			GameObject root = SceneRoot();
+			UIRoomObjectGrid grid = Child<UIRoomObjectGrid>(root);
+			grid.GapDistance = 1f;
+			foreach (float width in new[] { 2f, 10f, 4f })
+				Empty(Empty(grid.gameObject, "Slot").gameObject, "Object").localScale = new Vector3(width, 1f, 1f);
+			grid.transform.GetChild(1).gameObject.SetActive(false);
+			grid.RepositionNow = true;
+			root.SetActive(true);
+			Host.Step();
+			Assert.Equal(4f, grid.transform.GetChild(2).localPosition.x);
 		}
 
 		[Fact]

@@ -51,6 +51,18 @@ namespace Ralnelin.Tests
 		}
 
 		[Fact]
+		public void AMorphWithNoEasedPartsMovesEvenly()
+		{
+			MorphNode node = new MorphNode();
+			node.SetMorph(0.0, 100.0, 2.0, 0, 0);
+			Assert.Equal(50.0, node.MovingRate);
+			Morph.SetFrameTime(1f);
+			node.UpdateProp();
+			node.UpdateProp();
+			Assert.Equal(100.0, node.fVal);
+		}
+
+		[Fact]
 		public void RequestsDuringAChangeAreDroppedAndSceneListenersCleared()
 		{
 			int heard = 0;
