@@ -198,13 +198,17 @@ namespace Ralnelin.Tests
 			Host.Run(2f);
 			Assert.Null(Object.FindObjectOfType<AvatarCheering>());
 
-			// A placement brought back by the room is no new one: no cheer.
+			// A placement brought back by the room is no new one: no cheer, no placement click.
 			Tap("Guitar");
+			Tap("Frame_01");
 			Reopen();
 			Host.Run(2f);
+			AndroidJavaObject.Calls.Clear();
 			Reopen();
 			Assert.Equal(Vector3.one, Find("GuitarObject").transform.localScale);
+			Assert.Equal("Frame_01", Shown("Picture"));
 			Assert.Null(Object.FindObjectOfType<AvatarCheering>());
+			Assert.DoesNotContain(AndroidJavaObject.Calls, c => c.Contains("Object placed"));
 			Assert.Empty(Host.Errors);
 		}
 
