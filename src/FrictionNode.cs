@@ -376,9 +376,9 @@ public class FrictionNode
 							if(i == prevTimePoint)
 							{
 								double prevRate = F2.Node[i].GetRate(PrevCountTime, true);
-								double peakRate = F2.Node[i].BaseRate;
+								double baseRate = F2.Node[i].BaseRate;
 								
-								double AreaAdded = 0.5 * (F2.Node[i].TimePoint2 - PrevCountTime) * (prevRate - peakRate) + ((F2.Node[i].TimePoint2 - PrevCountTime) * peakRate);
+								double AreaAdded = 0.5 * (F2.Node[i].TimePoint2 - PrevCountTime) * (prevRate - baseRate) + ((F2.Node[i].TimePoint2 - PrevCountTime) * baseRate);
 								F2Area += AreaAdded;
 								F2.Node[i].DistanceAdded += AreaAdded;
 							}

@@ -16,7 +16,7 @@ public class RhythmCharacterController : MonoBehaviour
     public ParticleSystem hearts;
     public float crossFade = 0.3f;
 
-    int initialIdleAnimationAmout;
+    int initialIdleAnimationAmount;
     int currentAnimationIndex;
     bool falling;
     bool crossFading;
@@ -34,7 +34,7 @@ public class RhythmCharacterController : MonoBehaviour
 		CountDownController countDownController = FindObjectOfType(typeof(CountDownController)) as CountDownController;
 		// Enough idle loops to cover the countdown plus one, e.g. a 3s countdown with a 1.2s idle
 		// gives 3 + 1 = 4.
-		initialIdleAnimationAmout = Mathf.CeilToInt(countDownController.CountDownLength/idleAnimation.length)+1;
+		initialIdleAnimationAmount = Mathf.CeilToInt(countDownController.CountDownLength/idleAnimation.length)+1;
         
         SplitAnimations();
         crossFading = crossFade > 0f;
@@ -132,7 +132,7 @@ public class RhythmCharacterController : MonoBehaviour
     {
         // extend array with the number of steps
         StringBuilder animationBuilder = new StringBuilder();
-		for (int x = 0; x < initialIdleAnimationAmout; x++) {
+		for (int x = 0; x < initialIdleAnimationAmount; x++) {
             animationBuilder.Append(idleAnimation.name + ",");            
         }
         

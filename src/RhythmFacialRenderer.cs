@@ -71,8 +71,7 @@ public static class RhythmFacialComponentFactory
 						spritePath = outResPath+outResCharName+"_"+resType.ToString()+"_"+emotionFactory[emoteCount].ToString()+(spriteCount+1).ToString("00");					
 					}
 					// A missing resource leaves a null frame in the list.
-					Texture2D loadedMap = (Texture2D)Resources.Load(spritePath,typeof(Texture2D));
-					spriteList[spriteCount] = loadedMap;
+					spriteList[spriteCount] = (Texture2D)Resources.Load(spritePath,typeof(Texture2D));
 				}
 				
 				// setup component

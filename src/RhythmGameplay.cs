@@ -146,29 +146,29 @@ public class RhythmGameplay : SceneState
 		// given just above.
 		for (int i = 0; i < 3; i++) 
 		{
-			UILWFObject obj = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_PERFECT);
-			if(obj.lwfObject != null)
+			UILWFObject fx = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_PERFECT);
+			if(fx.lwfObject != null)
 			{
-				obj.lwfObject.GotoAndPlayMovie("animation", 0, false);
-				obj.transform.localScale = Vector3.one;
+				fx.lwfObject.GotoAndPlayMovie("animation", 0, false);
+				fx.transform.localScale = Vector3.one;
 			}
-			obj = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_GREAT);
-			if(obj.lwfObject != null)
+			fx = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_GREAT);
+			if(fx.lwfObject != null)
 			{
-				obj.lwfObject.GotoAndPlayMovie("animation", 0, false);
-				obj.transform.localScale = Vector3.one;
+				fx.lwfObject.GotoAndPlayMovie("animation", 0, false);
+				fx.transform.localScale = Vector3.one;
 			}
-			obj = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_GOOD);
-			if(obj.lwfObject != null)
+			fx = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_GOOD);
+			if(fx.lwfObject != null)
 			{
-				obj.lwfObject.GotoAndPlayMovie("animation", 0, false);
-				obj.transform.localScale = Vector3.one;
+				fx.lwfObject.GotoAndPlayMovie("animation", 0, false);
+				fx.transform.localScale = Vector3.one;
 			}
-			obj = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_CHAIN);
-			if(obj.lwfObject != null)
+			fx = RhythmPool.Instance.SpawnPool<UILWFObject>(POOLNAME_FX_CHAIN);
+			if(fx.lwfObject != null)
 			{
-				obj.lwfObject.GotoAndPlayMovie("animation", 0, false);
-				obj.transform.localScale = Vector3.one;
+				fx.lwfObject.GotoAndPlayMovie("animation", 0, false);
+				fx.transform.localScale = Vector3.one;
 			}
 		}
 		ingameConf = this.GetInitializedConfig<SConf_InGameLevel>();
@@ -607,35 +607,35 @@ public class RhythmGameplay : SceneState
 	} 
 	UISprite GetObjectByType(RhythmNote.NoteType noteType)
 	{
-		UISprite clone = null;
+		UISprite spriteResource = null;
 		switch(noteType)
 		{
 		case RhythmNote.NoteType.Tap:
-			clone = spriteResource_Tap;
+			spriteResource = spriteResource_Tap;
 			break;
 		case RhythmNote.NoteType.TwoFingerTap:
-			clone = spriteResource_TapTwo;
+			spriteResource = spriteResource_TapTwo;
 			break;
 		case RhythmNote.NoteType.SwipeUp:
-			clone = spriteResource_SwipeUp;
+			spriteResource = spriteResource_SwipeUp;
 			break;
 		case RhythmNote.NoteType.SwipDown:
-			clone = spriteResource_SwipeDown;
+			spriteResource = spriteResource_SwipeDown;
 			break;
 		case RhythmNote.NoteType.HoldStart:
-			clone = spriteResource_HoldStart;
+			spriteResource = spriteResource_HoldStart;
 			break;
 		case RhythmNote.NoteType.HoldEnd:
-			clone = spriteResource_HoldEnd;
+			spriteResource = spriteResource_HoldEnd;
 			break;
 		}
-		return clone;
+		return spriteResource;
 	}
 	void UpdateNotes()
 	{
 		UpdateNotesPosition();
 		UpdateNotesCurrentFocus();
-		UpdaeHoldIndex();
+		UpdateHoldIndex();
 		UpdateHoldInBetween_Position();
 		UpdateHoldTrail();
 		CheckInBetweenHoldInput();
@@ -666,11 +666,11 @@ public class RhythmGameplay : SceneState
 		}
 		// Pooled sprites may come back tinted grey from an earlier miss, so the colour is reset to
 		// white. They are also parked off-screen until placed.
-		UISprite env = RhythmPool.Instance.SpawnPool<UISprite>(poolName);
-		env.MakePixelPerfect();
-		env.color = Color.white;
-		env.cachedTransform.localPosition = new Vector3(9999f, 0, 0);
-		return env;
+		UISprite noteSprite = RhythmPool.Instance.SpawnPool<UISprite>(poolName);
+		noteSprite.MakePixelPerfect();
+		noteSprite.color = Color.white;
+		noteSprite.cachedTransform.localPosition = new Vector3(9999f, 0, 0);
+		return noteSprite;
 	} 
 	void UpdateNotesPosition(bool forceUpdate = false)
 	{
@@ -731,7 +731,7 @@ public class RhythmGameplay : SceneState
 			ToggleNote_MissedOrDisabled(currentFocusNoteIndex);
 		}
 	}
-	void UpdaeHoldIndex()
+	void UpdateHoldIndex()
 	{
 		// Counts the HOLD_START notes up to and including the focused note, minus one. With holds
 		// paired start and end, this is the index of the active bar in holdObjects, and -1 before
@@ -907,14 +907,14 @@ public class RhythmGameplay : SceneState
 	{
 		audioDelay = delay;
 	}
-	RhythmResult CheckForResult(float dectectRange, bool isNoteCorrect=true)
+	RhythmResult CheckForResult(float detectRange, bool isNoteCorrect=true)
 	{
 		if(isNoteCorrect == true)
 		{
 			// Turns the timing error into a percentage of the check window. ScoreOffset entries
 			// are tested in enumeration order, and the first threshold above the error gives the
 			// grade.
-			float detectedRatio = (dectectRange / condition.NoteCheckingOffset) * 100;
+			float detectedRatio = (detectRange / condition.NoteCheckingOffset) * 100;
 			foreach(KeyValuePair<RhythmResult, float> item in condition.ScoreOffset)
 			{
 				if(detectedRatio < item.Value)
@@ -972,14 +972,14 @@ public class RhythmGameplay : SceneState
 		{
 			RhythmInputReconizer.RhythmInputType inputType = (RhythmInputReconizer.RhythmInputType)System.Enum.Parse(typeof(RhythmInputReconizer.RhythmInputType), DB[i,0]);
 			Dictionary<RhythmResult, int[]> scorePair = new Dictionary<RhythmResult, int[]>();
-			string[] _05x10_19x12_38x14_Result = DB[i,1].Split(':');
-			for (int j = 0; j < _05x10_19x12_38x14_Result.Length; j++) 
+			string[] resultEntries = DB[i,1].Split(':');
+			for (int j = 0; j < resultEntries.Length; j++) 
 			{
-				string[] _05x10_19x12_38x14_Single = _05x10_19x12_38x14_Result[j].Split(',');
-				RhythmResult result = (RhythmResult)System.Enum.Parse(typeof(RhythmResult), _05x10_19x12_38x14_Single[0]);
-				int diffi_05 = int.Parse(_05x10_19x12_38x14_Single[1]);
-				int diffi_10 = int.Parse(_05x10_19x12_38x14_Single[2]);
-				int diffi_15 = int.Parse(_05x10_19x12_38x14_Single[3]);
+				string[] entryFields = resultEntries[j].Split(',');
+				RhythmResult result = (RhythmResult)System.Enum.Parse(typeof(RhythmResult), entryFields[0]);
+				int diffi_05 = int.Parse(entryFields[1]);
+				int diffi_10 = int.Parse(entryFields[2]);
+				int diffi_15 = int.Parse(entryFields[3]);
 				scorePair.Add(result, new int[3]{diffi_05, diffi_10, diffi_15});
 			}
 			scoreDB.Add(inputType, scorePair);
@@ -1023,7 +1023,7 @@ public class RhythmGameplay : SceneState
 		}
 		// Score is base times multiplier. Example: a Tap Perfect at difficulty 0 with a chain of 5
 		// gives 22 * 1.5 = 33.
-		return (float)(scoreDB[inputType][result][difficulty] * currentMultiplier);
+		return scoreDB[inputType][result][difficulty] * currentMultiplier;
 	}
 	void ActionReturnResult(RhythmResult result)
 	{

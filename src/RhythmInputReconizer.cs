@@ -185,9 +185,9 @@ public class RhythmInputReconizer : MonoBehaviour {
 	/// Reading the state clears it, so each state is returned once per change.
 	/// </summary>
 	public RhythmInputState GetInputState() {
-		RhythmInputState tempParam = rhythmInputState;
+		RhythmInputState state = rhythmInputState;
 		rhythmInputState = RhythmInputState.None;
-		return tempParam;
+		return state;
 	}
 
 	public float GetLastSwipeTime() {

@@ -36,7 +36,7 @@ public class RhythmTutorial : SceneState {
     private STATE state;
     private float timing;
     private float deltaTime;
-    private float prevDeltaTime;
+    private float prevRealtime;
 
     private RhythmNote.NoteType currentTutorialNoteType;
 
@@ -126,16 +126,16 @@ public class RhythmTutorial : SceneState {
     {
         // Restarting the real-time baseline keeps time spent out of focus from counting towards
         // the Prepare delay.
-        prevDeltaTime = Time.realtimeSinceStartup;
+        prevRealtime = Time.realtimeSinceStartup;
     }
 
 	private void Update ()
     {
         // Real time is measured by hand because the tutorial sets Time.timeScale to 0, which
         // freezes scaled time.
-        deltaTime = prevDeltaTime - Time.realtimeSinceStartup;
+        deltaTime = prevRealtime - Time.realtimeSinceStartup;
         deltaTime = Mathf.Abs(deltaTime);
-        prevDeltaTime = Time.realtimeSinceStartup;
+        prevRealtime = Time.realtimeSinceStartup;
 
         UpdateNextCheckTutorial();
 
