@@ -195,13 +195,13 @@ namespace ralnelin
             // The CSV is parsed once, and the same grid feeds both pitch and lyric parsing. The
             // controller and the recognizer receive the same pitch list.
             TextAsset textAsset = (Resources.Load(this.songInformation.pitchDatabasePath) as TextAsset);
-            string[,] songData = CSVReader.SplitCsvGrid(textAsset.text);
+            string[,] csvGrid = CSVReader.SplitCsvGrid(textAsset.text);
 
-            System.Collections.Generic.List<ralnelin.template.PitchData> pitchDatas = ralnelin.util.PitchHelper.GetPitchDatas(songData);
+            System.Collections.Generic.List<ralnelin.template.PitchData> pitchDatas = ralnelin.util.PitchHelper.GetPitchDatas(csvGrid);
             pitchController.SetPitchDatas(pitchDatas);
             pitchRecognizer.SetPitchDatas(pitchDatas);
 
-            System.Collections.Generic.List<LyricData> lyricDatas = LyricHelper.GetLyricDatas(songData);
+            System.Collections.Generic.List<LyricData> lyricDatas = LyricHelper.GetLyricDatas(csvGrid);
             lyricController.SetLyricDatas(lyricDatas);
         }
 

@@ -28,10 +28,10 @@ namespace ralnelin
 					}
 	                string lyricDisplay = csvGrid[4, row] != null && csvGrid[4, row].Length > 0 ? 
 						csvGrid[4, row] : string.Empty;
-	                // Only the first character of the language column is kept; a space when empty.
-	                char text_language = csvGrid[5, row] != null && csvGrid[5, row].Length > 0 ? 
+	                // Only the first character of the flag column is kept; a space when empty.
+	                char flag = csvGrid[5, row] != null && csvGrid[5, row].Length > 0 ? 
 						csvGrid[5, row][0] : ' ';
-	                lyricDatas.Add(new LyricData(startTime, endTime, lyricDisplay, text_language));
+	                lyricDatas.Add(new LyricData(startTime, endTime, lyricDisplay, flag));
 	            }
 	        }
 	        

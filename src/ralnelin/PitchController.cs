@@ -58,10 +58,9 @@ namespace ralnelin
 			this.pitchAreaHeight = Mathf.Abs(this.pitchAreaVerticalBegin.localPosition.y - this.pitchAreaVerticalEnd.localPosition.y);
 			this.pitches = new List<Pitch>();
 			
-			List<PitchData> pitchDatas = new List<PitchData>();
 			// An empty list here leaves the division in SetPitchDatas at count zero, so
 			// areaHeightPerPitch becomes infinity or NaN until real data is set.
-			this.SetPitchDatas(pitchDatas);
+			this.SetPitchDatas(new List<PitchData>());
 		}
 		
 		private void OnDestroy()
@@ -147,11 +146,11 @@ namespace ralnelin
 			
 			// The least x the tail may take: the head position plus the head and tail widths. This
 			// keeps very short notes from overlapping the head.
-			float pitchHeadWidth = pitchHead.transform.localPosition.x +
+			float minTailPositionX = pitchHead.transform.localPosition.x +
 				pitchHead.transform.localScale.x +
 				pitchTail.transform.localScale.x;
 			float finalPositionX = this.pitchAreaHorizontalEnd.localPosition.x + pitchPositionX;
-			pitchTail.transform.localPosition = new Vector3(finalPositionX > pitchHeadWidth ? finalPositionX : pitchHeadWidth, pitchPositionY, this.pitchPositionZ);
+			pitchTail.transform.localPosition = new Vector3(finalPositionX > minTailPositionX ? finalPositionX : minTailPositionX, pitchPositionY, this.pitchPositionZ);
 			
 			Pitch tailPitch = pitchTail.gameObject.AddComponent<Pitch>();
 			tailPitch.Speed = this.pitchSpeed;

@@ -118,21 +118,21 @@ public class UILyric : MonoBehaviour
         if (isClipping && musicSource != null && musicSource.isPlaying) {
             // Fraction of the lyric's time span already played; 0 at startTime, 1 at endTime, and
             // outside 0..1 before or after the span.
-            float time = (musicSource.time - startTime) / startEndTimeDifference;
+            float progress = (musicSource.time - startTime) / startEndTimeDifference;
 
             // To avoid unnecessary clip range update if the clipping is out of the time need.
-            float newMinX = Mathf.Lerp(minX, maxX, time);
+            float newMinX = Mathf.Lerp(minX, maxX, progress);
             if (panel.clipRange.x != newMinX) {
                 panel.clipRange = new Vector4(newMinX, panel.clipRange.y, panel.clipRange.z, panel.clipRange.w);
             }
 
             // To fire OnLyricClippedCompleteDelegate
-            if (time < 1f) {
+            if (progress < 1f) {
                 // Re-arms the callback whenever playback is before endTime, so seeking back lets
                 // it fire again.
                 isFiredOnLyricClippedCompleteDelegate = false;
             }
-            else if (time >= 1f && !isFiredOnLyricClippedCompleteDelegate) {
+            else if (progress >= 1f && !isFiredOnLyricClippedCompleteDelegate) {
                 // Fires once per crossing of endTime rather than every frame after it.
                 isFiredOnLyricClippedCompleteDelegate = true;
                 if (onLyricClippedComplete != null) {

@@ -30,7 +30,7 @@ namespace ralnelin.util
         public static List<PitchData> GetPitchDatas(string[,] csvGrid)
         {
             List<PitchData> pitchDatas = new List<PitchData>();
-            for (int csvRow = 1, srcColumnSize = csvGrid.GetLength(1); csvRow < srcColumnSize; csvRow++)
+            for (int csvRow = 1, rowCount = csvGrid.GetLength(1); csvRow < rowCount; csvRow++)
             {
                 // Columns with an empty type cell are ignored; any type other than "Note" becomes
                 // FreeNote.
@@ -111,8 +111,8 @@ namespace ralnelin.util
 
         public static void SplitPitchOctave(string pitchOctave, out string pitch)
         {
-            int octaveIndex;
-            SplitPitchOctave(pitchOctave, out pitch, out octaveIndex);
+            int pitchLevel;
+            SplitPitchOctave(pitchOctave, out pitch, out pitchLevel);
         }
 
         /// <summary>
@@ -137,9 +137,7 @@ namespace ralnelin.util
 
         public static string GetPitchByFrequency(float frequency)
         {
-            string result = Freq2Note(frequency);
-
-            return result;
+            return Freq2Note(frequency);
         }
 
         public static float CalculatePitchFrequency(AudioSource audioSource)
@@ -195,22 +193,22 @@ namespace ralnelin.util
             float intpart = Mathf.Floor(BaseLognote);
             // Cents above the A of octave intpart, in 0..1200; 440 Hz gives lognote 4.0 and 0
             // cents.
-            float roundednote = 1200.0f * (BaseLognote - intpart);                                                   //get the Cent difference between the peaks found and the root note
+            float cents = 1200.0f * (BaseLognote - intpart);                                                   //get the Cent difference between the peaks found and the root note
             // Each name takes two characters, padded with a space, so NoteNumber indexes a note's
             // first character.
             string notes = "A A#B C C#D D#E F F#G G#";                                                  //string of our notes used for calculation of the full note based on the lognote
             float stepNote = 50;                                                                        //each step ie D# to E etc  in cents
             int NoteNumber = 2;                                                                         //count of each step, used to get the next note therefore starts at B
-            if (roundednote < 50)
+            if (cents < 50)
             {
                 sNote = "A ";
             }
-            else if (roundednote >= 1150)
+            else if (cents >= 1150)
             {
                 // Within 50 cents below the next A it rounds up to that A, and the cents go
                 // negative.
                 sNote = "A ";
-                roundednote = roundednote - 1200;
+                cents = cents - 1200;
                 intpart++;
             }
             else
@@ -218,12 +216,12 @@ namespace ralnelin.util
                 // Band n covers cents 100n-50 up to 100n+50, so n=1 is A#, n=11 is G#.
                 for (int n = 1; n <= 11; n++)
                 {                         // for each step between 50 cent marks check if the peaks cents in that range, if so set the note..
-                    if (roundednote >= stepNote && roundednote < stepNote + 100)
+                    if (cents >= stepNote && cents < stepNote + 100)
                     {
                         sNote = notes[NoteNumber].ToString() + notes[NoteNumber + 1].ToString();
-                        // After this, roundednote holds the offset from the matched note, roughly
+                        // After this, cents holds the offset from the matched note, roughly
                         // -50..+50, but it is not returned.
-                        roundednote = roundednote - (n * 100);
+                        cents = cents - (n * 100);
                         break;
                     }
                     else
@@ -243,8 +241,7 @@ namespace ralnelin.util
         {
             // Octaves relative to 440 Hz, shifted by 4, so A4 is 4.0; a frequency of zero gives
             // negative infinity.
-            float baseLG = (Mathf.Log(freq) - Mathf.Log(440f)) / Mathf.Log(2f) + 4;
-            return baseLG;
+            return (Mathf.Log(freq) - Mathf.Log(440f)) / Mathf.Log(2f) + 4;
         }
     }
 }
