@@ -150,10 +150,10 @@ public class AvatarController : MonoBehaviour
             col1[i] += col2[i];
         }
 
-        var s = new Texture2D(width, height);
-        s.SetPixels(col1);
-        s.Apply();
-        return s;
+        var combinedTexture = new Texture2D(width, height);
+        combinedTexture.SetPixels(col1);
+        combinedTexture.Apply();
+        return combinedTexture;
     }
 
     /// <summary>

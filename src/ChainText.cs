@@ -23,11 +23,11 @@ public class ChainText : MonoBehaviour {
 	}
 	/// <summary>
 	/// Shows the count with up to two decimals, e.g. 12.5 gives "Chain 12.5" when the language is
-	/// 0.
+	/// English.
 	/// </summary>
 	public void SetText(float chaincount)
 	{
-		Text = ( MainApp.ApplicationLanguage == 0 ? 
+		Text = ( MainApp.ApplicationLanguage == LANGUAGE.English ? 
                 "Chain" : 
                 "Chaîne" ) +
 			" " + chaincount.ToString("0.##");

@@ -12,7 +12,7 @@ public class MainApp : MonoBehaviour
 
 	private static LANGUAGE applicationLanguage;
 	private float deltaTime = 0;
-	private float prevDeltaTime = 0;
+	private float prevRealtime = 0;
 	
 	public static MainApp instance = null;
 	public static MainApp Instance
@@ -207,17 +207,17 @@ public class MainApp : MonoBehaviour
 	{
 		// Measures wall-clock time between frames, unaffected by timeScale; for example 12.50 s
 		// then 12.53 s gives 0.03 s.
-		deltaTime = prevDeltaTime - Time.realtimeSinceStartup;
+		deltaTime = prevRealtime - Time.realtimeSinceStartup;
 		deltaTime = Mathf.Abs(deltaTime);
 
-		prevDeltaTime = Time.realtimeSinceStartup;
+		prevRealtime = Time.realtimeSinceStartup;
 	}
 
 	public void OnApplicationFocus()
 	{
 		// Resets the reference time on focus so the first frame after a return does not report the
 		// whole time away.
-		prevDeltaTime = Time.realtimeSinceStartup;
+		prevRealtime = Time.realtimeSinceStartup;
 	}
 	
 	// Callback event

@@ -42,8 +42,8 @@ public class PasswordDevice : ralnelin.UIPopup {
 	public void Send()
 	{
 		string password = string.Empty;
-		foreach(int num in passwordList)
-			password+=num.ToString();
+		foreach(int digit in passwordList)
+			password+=digit.ToString();
 		
 		// Digits are joined as text, so a leading 0 is lost on parsing: 0,4,2 returns 42.
 		ActionOnReturnPassword(int.Parse(password));
@@ -54,7 +54,7 @@ public class PasswordDevice : ralnelin.UIPopup {
 		Reset();
 	}
 	
-	public void InputPassword(int password)
+	public void InputPassword(int digit)
 	{
 		// Presses are ignored while the keypad is closed or closing.
 		if(!bIsShow)
@@ -65,13 +65,13 @@ public class PasswordDevice : ralnelin.UIPopup {
 		if(passwordList.Count>=passwordDigitInfo.Length)
 			return;
 		
-		passwordList.Add(password);
+		passwordList.Add(digit);
 		
 		// A digit with no matching PASSWORD_INFO leaves the slot with an empty sprite name.
 		string passwordSpriteName = string.Empty;
 		foreach(PASSWORD_INFO info in passwordInfo)
 		{
-			if(info.passwordNumber==password)
+			if(info.passwordNumber==digit)
 			{
 				passwordSpriteName = info.passwordItemSpriteName;
 				break;

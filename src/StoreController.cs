@@ -63,11 +63,11 @@ public class StoreController : MonoBehaviour {
 			StoreItemObject itemObject = (StoreItemObject)Instantiate(storeItemObjectResource);
 			
 			//Attach button to grid
-			Transform tt = itemObject.transform;
-			tt.parent = storeItemContainer.transform;
+			Transform itemTransform = itemObject.transform;
+			itemTransform.parent = storeItemContainer.transform;
 			
-			tt.localPosition = Vector3.zero;
-			tt.localScale = Vector3.one;
+			itemTransform.localPosition = Vector3.zero;
+			itemTransform.localScale = Vector3.one;
 			
 			// Items start greyed out; the greying is recomputed from the coin count after all
 			// items are built.

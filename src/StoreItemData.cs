@@ -34,16 +34,16 @@ public string InfoLine1
 {
 	get
 	{
-		string[] tempstr = infoLine1.Split(';');
+		string[] languageTexts = infoLine1.Split(';');
 		// If the text has fewer parts than the index, the first part is used: "Hat;Chapeau" with
 		// index 3 gives "Hat".
-		if(tempstr.Length>currentLanguageIndex)
+		if(languageTexts.Length>currentLanguageIndex)
 		{
-			return tempstr[currentLanguageIndex];
+			return languageTexts[currentLanguageIndex];
 		}
 		else
 		{
-			return tempstr[0];
+			return languageTexts[0];
 		}
 	}
 }

@@ -221,11 +221,11 @@ namespace ralnelin {
 				int deviceRotationDegree = systemServiceWindow.Call<AndroidJavaObject> ("getDefaultDisplay").Call<int>("getRotation");
 				// Landscape at rotation 0 or 180, or portrait at 90 or 270, means the natural
 				// orientation is landscape. That case is treated as a tablet.
-				int screenLayout = configuration.Get<int>("orientation");
+				int orientation = configuration.Get<int>("orientation");
 				
 				// Natural orientation is landscape.
-				if (((deviceRotationDegree == 0 || deviceRotationDegree == 2) && screenLayout == 2) ||
-				    ((deviceRotationDegree == 1 || deviceRotationDegree == 3) && screenLayout == 1))
+				if (((deviceRotationDegree == 0 || deviceRotationDegree == 2) && orientation == 2) ||
+				    ((deviceRotationDegree == 1 || deviceRotationDegree == 3) && orientation == 1))
 			    {
 				    isTablet = true;
 			    }		

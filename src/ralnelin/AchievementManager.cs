@@ -45,8 +45,7 @@ namespace ralnelin {
                 if (instance == null) {
                     // This is created on demand when no manager exists yet. Unlike the ATInternet
                     // manager, it does not survive scene loads.
-                    GameObject obj = new GameObject("[Achievement Unlock Checker]");
-                    instance = obj.AddComponent<AchievementManager>();
+                    instance = new GameObject("[Achievement Unlock Checker]").AddComponent<AchievementManager>();
 				}
 				
                 return instance;
@@ -132,8 +131,7 @@ namespace ralnelin {
         public bool IsAchievementAlreadyAccomplished(int achievementIndex) {
             // 1 means unlocked; 0 or a missing key means locked, e.g. "ACHIEVEMENT_3" absent reads
             // as locked.
-            int flag = PlayerPrefs.GetInt("ACHIEVEMENT_" + achievementIndex, 0);
-            return flag == 1;
+            return PlayerPrefs.GetInt("ACHIEVEMENT_" + achievementIndex, 0) == 1;
         }
 
         /// <summary>
@@ -143,8 +141,7 @@ namespace ralnelin {
         /// <param name="achievementIndex">Achievement index.</param>
         /// <param name="isAccomplish"><c>true</c> If is accomplish; otherwise, <c>false</c>.</param>
         public void SetAchievementAccomplishment(int achievementIndex, bool isAccomplish) {
-            int flag = isAccomplish ? 1 : 0;
-            PlayerPrefs.SetInt("ACHIEVEMENT_" + achievementIndex, flag);
+            PlayerPrefs.SetInt("ACHIEVEMENT_" + achievementIndex, isAccomplish ? 1 : 0);
             // Saving is flushed immediately, so an unlock survives the app being killed before a
             // normal quit.
             PlayerPrefs.Save();

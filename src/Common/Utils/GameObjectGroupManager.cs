@@ -27,8 +27,7 @@ namespace Common.Utils
 			{
 				if(instance == null)
 				{
-					GameObject obj = new GameObject("[GameObject Group Manager]");
-					instance = obj.AddComponent<GameObjectGroupManager>();
+					instance = new GameObject("[GameObject Group Manager]").AddComponent<GameObjectGroupManager>();
 				}
 				
 				return instance;

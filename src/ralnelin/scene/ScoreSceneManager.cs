@@ -105,13 +105,13 @@ namespace ralnelin.scene {
 
 			int rankStar = ScoreUtils.CalculateRankStar(conf.result_percent);
 			// Any language other than English uses the French sound sets.
-			string[] storeRankAudio = MainApp.ApplicationLanguage == LANGUAGE.English ? star1Sounds : star1SoundsFrench;
+			string[] bronzeRankAudio = MainApp.ApplicationLanguage == LANGUAGE.English ? star1Sounds : star1SoundsFrench;
 			string[] silverRankAudio = MainApp.ApplicationLanguage == LANGUAGE.English ? star2Sounds : star2SoundsFrench;
 			string[] goldRankAudio = MainApp.ApplicationLanguage == LANGUAGE.English ? star3Sounds : star3SoundsFrench;
 			string[] rankAudio;
 			switch (rankStar) {
 				case 1:
-					rankAudio = storeRankAudio;
+					rankAudio = bronzeRankAudio;
 					break;
 				case 2:
 					rankAudio = silverRankAudio;
@@ -139,19 +139,19 @@ namespace ralnelin.scene {
 			// do score and data saving
 			int accumulateScore = GetAccumulateScore();
 			SavePlayData();
-			int currentScore = GetAccumulateScore();
+			int newAccumulateScore = GetAccumulateScore();
 			RankingTitleDataScriptableObject rankingTitleTable =
 				Resources.Load<RankingTitleDataScriptableObject>("RankingTitleData");
 
 			Debug.Log("[Old Cumulative Score] = " + accumulateScore);
-			Debug.Log("[New Cumulative Score] = " + currentScore);
+			Debug.Log("[New Cumulative Score] = " + newAccumulateScore);
 
 			string currentTitle = rankingTitleTable.GetRankingTitleByScore(accumulateScore);
-			string newTitle = rankingTitleTable.GetRankingTitleByScore(currentScore);
+			string newTitle = rankingTitleTable.GetRankingTitleByScore(newAccumulateScore);
 			result_title.text = newTitle;
 
 			// fanfare
-			if (currentScore > accumulateScore && !newTitle.Equals(currentTitle)) {
+			if (newAccumulateScore > accumulateScore && !newTitle.Equals(currentTitle)) {
 				QueueAudioPlayer.Instance.PlaySong(newTitleAwardedSoundResourcePath);
 			}
 			QueueAudioPlayer.Instance.PlaySong(starFanfareSoundResourcePath);
@@ -386,8 +386,7 @@ namespace ralnelin.scene {
 					conf.karaokeRecordClip);
 				isWriteRecordFileSuccess = true;
 
-				UIAnimatedButton2 uiAnimatedButton = saveRecordButton.GetComponent<UIAnimatedButton2>();
-				uiAnimatedButton.IsEnabled = false;
+				saveRecordButton.GetComponent<UIAnimatedButton2>().IsEnabled = false;
 			} catch (Exception e) {
 				Debug.Log("Error: " + e.Message);
 				isWriteRecordFileSuccess = false;

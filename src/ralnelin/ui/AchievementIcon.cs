@@ -29,8 +29,7 @@ namespace ralnelin.ui
 				// colour so pressing them shows no highlight.
 				Background.color = new Color(0, 0, 0, 0.3f);
 
-				UIAnimatedButton button = GetComponent<UIAnimatedButton>();
-				button.OnPressColor = Background.color;
+				GetComponent<UIAnimatedButton>().OnPressColor = Background.color;
 			}
 		}
 

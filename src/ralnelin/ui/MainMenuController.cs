@@ -127,17 +127,17 @@ namespace ralnelin.ui
 			
 
 			// Remove all interchangeable room object from button group
-			foreach (UIRoomObjectButton.ButtonGroup enums in System.Enum.GetValues(typeof(UIRoomObjectButton.ButtonGroup)))
+			foreach (UIRoomObjectButton.ButtonGroup buttonGroup in System.Enum.GetValues(typeof(UIRoomObjectButton.ButtonGroup)))
 			{
-				PlayerPrefs.DeleteKey(enums.ToString() + "_BUTTON_GROUP");
+				PlayerPrefs.DeleteKey(buttonGroup.ToString() + "_BUTTON_GROUP");
 			}
-			foreach (UIInterchangeableRoomObjectButton.ButtonGroup enums in System.Enum.GetValues(typeof(UIInterchangeableRoomObjectButton.ButtonGroup)))
+			foreach (UIInterchangeableRoomObjectButton.ButtonGroup buttonGroup in System.Enum.GetValues(typeof(UIInterchangeableRoomObjectButton.ButtonGroup)))
 			{
-				PlayerPrefs.DeleteKey(enums.ToString() + "_BUTTON_GROUP");
+				PlayerPrefs.DeleteKey(buttonGroup.ToString() + "_BUTTON_GROUP");
 			}
-			foreach (UICostumeButton.ButtonGroup enums in System.Enum.GetValues(typeof(UICostumeButton.ButtonGroup)))
+			foreach (UICostumeButton.ButtonGroup buttonGroup in System.Enum.GetValues(typeof(UICostumeButton.ButtonGroup)))
 			{
-				PlayerPrefs.DeleteKey(enums.ToString() + "_BUTTON_GROUP");
+				PlayerPrefs.DeleteKey(buttonGroup.ToString() + "_BUTTON_GROUP");
 			}
 			
 			// Remove achievement status

@@ -64,23 +64,23 @@ namespace ralnelin.ui
 		//lang
 		private string ResultLanguagePicker(ScoreResult result)
 		{
-			string tmpResu = string.Empty;
+			string resultText = string.Empty;
 			switch (result)
 			{
 			case ScoreResult.Perfect:
-				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Perfect" : "Parfait";
+				resultText = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Perfect" : "Parfait";
 				break;
 			case ScoreResult.Great:
-				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Great" : "Super";
+				resultText = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Great" : "Super";
 				break;
 			case ScoreResult.Good:
-				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Good" : "Bien";
+				resultText = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Good" : "Bien";
 				break;
 			case ScoreResult.Missing:
-				tmpResu = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Missed" : "Manqué";
+				resultText = (MainApp.ApplicationLanguage == LANGUAGE.English) ? "Missed" : "Manqué";
 				break;
 			}
-			return tmpResu;
+			return resultText;
 		}
 		
 		/// <summary>

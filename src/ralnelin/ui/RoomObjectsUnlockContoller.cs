@@ -29,8 +29,8 @@ namespace ralnelin.ui {
 				// Store items with no matching room object are skipped, and room objects with no
 				// store item keep their current lock state.
 				if(RoomItemMap.ContainsKey(ItemInfoList[i].itemName)) {
-					RoomObjectDatabase temp = RoomItemMap[ItemInfoList[i].itemName];
-					RoomObjectLocker[] Lockers = temp.Buttons;
+					RoomObjectDatabase roomObject = RoomItemMap[ItemInfoList[i].itemName];
+					RoomObjectLocker[] Lockers = roomObject.Buttons;
 					for(int j = 0, innerSize = Lockers.Length; j < innerSize; j++) {
 						if(ItemInfoList[i].bIsBrought) { //unlock the Room item
 							Lockers[j].IsLocked = false;

@@ -43,9 +43,9 @@ namespace ralnelin.ui{
 			List<ToggleButton> toggleButtonList = new List<ToggleButton>();
 			List<UnityEngine.GameObject> buttons = GetGameObjectsByGroup(groupName);
 			for(int i = 0, size = buttons.Count; i < size; i++) {
-				ToggleButton temp = buttons[i].GetComponent<ToggleButton>();
-				if(temp != null)
-					toggleButtonList.Add(temp);
+				ToggleButton toggleButton = buttons[i].GetComponent<ToggleButton>();
+				if(toggleButton != null)
+					toggleButtonList.Add(toggleButton);
 			}
 			return toggleButtonList;
 		}
@@ -56,9 +56,9 @@ namespace ralnelin.ui{
 		public void SelectToggleButton (string groupName, ToggleButton button) {
 			List<UnityEngine.GameObject> buttons = GetGameObjectsByGroup(groupName);
 			for(int i = 0, size = buttons.Count; i < size; i++) {
-				ToggleButton temp = buttons[i].GetComponent<ToggleButton>();
-				if(temp != null) {
-					temp.SetSelected(temp == button, true, true);
+				ToggleButton toggleButton = buttons[i].GetComponent<ToggleButton>();
+				if(toggleButton != null) {
+					toggleButton.SetSelected(toggleButton == button, true, true);
 				}
 			}
 		}
@@ -66,9 +66,9 @@ namespace ralnelin.ui{
 		public void DeselectAllToggleButtons (string groupName) {
 			List<UnityEngine.GameObject> buttons = GetGameObjectsByGroup(groupName);
 			for(int i = 0, size = buttons.Count; i < size; i++) {
-				ToggleButton temp = buttons[i].GetComponent<ToggleButton>();
-				if(temp != null) {
-					temp.SetSelected(false, true, true);
+				ToggleButton toggleButton = buttons[i].GetComponent<ToggleButton>();
+				if(toggleButton != null) {
+					toggleButton.SetSelected(false, true, true);
 				}
 			}
 		}

@@ -103,11 +103,11 @@ namespace ralnelin.ui
 			float xPos = 0;
 			Transform roomObj;
 			childCount = newRoomObjects.Keys.Count;
-			string roomObjecName;
+			string roomObjectName;
 			for(int i = 0; i < childCount; i++)
 			{
-				roomObjecName = newRoomObjects.Keys[i];
-				List<Transform> roomObjects = newRoomObjects[roomObjecName];
+				roomObjectName = newRoomObjects.Keys[i];
+				List<Transform> roomObjects = newRoomObjects[roomObjectName];
 				int roomObjectSize = roomObjects.Count;
 				for(int j = 0; j < roomObjectSize; j++)
 				{
@@ -126,10 +126,10 @@ namespace ralnelin.ui
 					}
 					else if(i>0)
 					{
-						List<Transform> prevName = newRoomObjects[newRoomObjects.Keys[i-1]];
+						List<Transform> prevGroup = newRoomObjects[newRoomObjects.Keys[i-1]];
 						// The first of a group is spaced from the last object of the previous name
 						// group.
-						Transform prevObj = prevName[prevName.Count - 1].GetChild(0);
+						Transform prevObj = prevGroup[prevGroup.Count - 1].GetChild(0);
 						Transform currentObj = roomObj.GetChild(0);
 						xPos += prevObj.localScale.x/2 + GapDistance + currentObj.localScale.x/2;
 					}
